@@ -1,0 +1,21 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Records the world rotation at Start. Restore snaps back to it, giving identity if called before
+/// Start.
+/// </summary>
+public class RestoreRotation : MonoBehaviour 
+{
+	private Quaternion originalRotation;
+	
+	void Start()
+	{
+		originalRotation = transform.rotation;
+	}
+	
+	public void Restore()
+	{
+		transform.rotation = originalRotation;
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using System.Collections;
+
+public class SplashScreenController : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+		StartCoroutine(WaitAndLoad());
+	}
+	
+	/// <summary>
+	/// Waits one frame so GA, driven by coroutines, is set up before the level loads.
+	/// </summary>
+	IEnumerator WaitAndLoad() {
+		// Await a frame, so GA, which uses coroutines instead of monobehavior since we might start the game by non monobehavior methods
+		// will be initialized
+		yield return null;
+		Application.LoadLevelAsync("RideOrDie_Menu");
+
+	}
+}
