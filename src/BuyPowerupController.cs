@@ -65,7 +65,7 @@ public class BuyPowerupController : MonoBehaviour
 				refundDelegate();
 				// Read by MenuController on the next menu load to open the gold store directly.
 				DriveOrDie.startMenuAtBuyGoldScreen = true;
-				Application.LoadLevelAsync("RideOrDie_MainMenu");
+				Application.LoadLevelAsync("RideOrDie_Menu");
 			}
 		}
 	}

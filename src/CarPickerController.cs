@@ -204,6 +204,11 @@ public class CarPickerController : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		AppKeyHelper.statusChanged -= AppKeyStatusChanged;
+	}
+
 	void OnApplicationPause(bool pause)
 	{
 		// Recheck on resume, since the app key state can change while the app is in the
@@ -278,7 +283,7 @@ public class CarPickerController : MonoBehaviour
 		{
 			carStatScreen.SetCar(selectedCarStats);
 		}
-		CheckCarUnlockStatus();
+		if (selectedCarStats != null) CheckCarUnlockStatus();
 	}
 	
 	public void UnlockCurrentCar()

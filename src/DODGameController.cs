@@ -55,6 +55,7 @@ public class DODGameController : MonoBehaviour {
 	// Use this for initialization
 	
 	void Start () {
+		DriveOrDie.EnemySpawnCursor = enemyCarSpawnCursor;
 		StartCoroutine(LoadGame());
 		
 	}

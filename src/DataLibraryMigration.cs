@@ -39,7 +39,7 @@ public abstract class DataLibraryMigration<OldClass, NewClass> : DataLibraryMigr
 		DataLibrary<OldClass> oldLib = new DataLibrary<OldClass>( libraryName, MigrationFromVersion(), false );
 		// Set before Load so an older file can be migrated up to MigrationFromVersion first.
 		oldLib.migrations = migrations; // Make sure the new library can migrate!
-		oldLib.Load();
+		if( !oldLib.Load() ) return false; // A failed earlier step must not be written over as an empty library.
 		Debug.Log("Migrating " + oldLib.data.Count + " objects...");
 		
 		// Writes the data as exactly one version above the source.

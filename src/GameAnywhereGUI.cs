@@ -36,7 +36,7 @@ public class GameAnywhereGUI : MonoBehaviour {
 	
 	private Vector2 scale = new Vector2(1, 1);
 	
-	public List<scoreListing> scores = new List<scoreListing>();
+	public List<GA_Score> scores = new List<GA_Score>();
 	
 	private string talkingToServerString = "Connecting to server...";
 	
@@ -128,7 +128,8 @@ public class GameAnywhereGUI : MonoBehaviour {
 	
 	private void ShowScores() {
 		// Resets the list so the "Downloading scores..." label shows until scores arrive.
-		scores = new List<scoreListing>();
+		scores = new List<GA_Score>();
+		GameAnywhere.RetrieveScores(leaderboardSelected, viewingTypeSelected == 1, delegate(List<GA_Score> rows, List<string> errors) { errored = errors != null; if (rows != null) scores = rows; });
 	}
 	
 	private void GameAnywhereWindow(int windowID) {

@@ -66,6 +66,9 @@ public class LeaderboardController : MonoBehaviour
 		{
 			listObj = Instantiate(scorePrefab) as GameObject;
 		}
+		LeaderboardScoreItemController row = listObj.GetComponent<LeaderboardScoreItemController>();
+		row.nameText.Text = score.rank + ". " + score.name;
+		row.scoreText.Text = GameAnywhere.leaderboards[0].FormatScore(score.score);
 		scoreScroller.AddItem(listObj);
 	}
 	
@@ -74,6 +77,7 @@ public class LeaderboardController : MonoBehaviour
 	{
 		scoreScroller.ClearList(true);
 		loadingText.gameObject.SetActive(true);
+		GameAnywhere.RetrieveScores(0, topTenButton.Value, ScoreListDelegate);
 	}
 	
 	/// <summary>

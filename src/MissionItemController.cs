@@ -56,7 +56,8 @@ public class MissionItemController : MonoBehaviour {
 		{
 			instructionText.Text = newMission.instructions;
 		}
-		CheckLocks();
+		// The list fills before the carousel has picked a bike; OpenMissionSelect checks the locks again.
+		if (DriveOrDie.playerBikeKey != null) CheckLocks();
 	}
 
 	/// <summary>

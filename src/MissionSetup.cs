@@ -24,7 +24,7 @@ public class MissionSetup : MonoBehaviour
 		gameController.missionManager = missionDefinition;
 			
 		// Setup Mission Definition
-		if (DriveOrDie.mission == null)
+		if (DriveOrDie.mission != missionDefinition)
 			DriveOrDie.mission = missionDefinition; // Setting the Reference so the sceneDefinition persists through actions
 
 		// Setting the time until the game locks when idle
@@ -37,6 +37,7 @@ public class MissionSetup : MonoBehaviour
 		ChunkMover chunkMover = myChunk.GetComponent<ChunkMover>();
 		
 		chunkMover.PlayerTransform = playerTransform;
+		if (chunkMover.obstacleSpawner) { chunkMover.obstacleSpawner.AddLoadObjects(); chunkMover.obstacleSpawner.StartCoroutine(chunkMover.obstacleSpawner.LoadObstacleThread()); }
 		chunkMover.StartGame();
 	}
 

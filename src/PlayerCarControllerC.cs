@@ -39,6 +39,7 @@ public class PlayerCarControllerC : MonoBehaviour {
 	private float 		playerForcedY = 0.7f;
 	
 	public float 		secondsToChargeBoost = 3.0f;
+	private float 		boostCharge;
 	public int 			boostBonusGold = 10;
 	public float 		BoostDuration = 10.0f;
 	
@@ -238,6 +239,7 @@ public class PlayerCarControllerC : MonoBehaviour {
 		{
 			gameController.PauseGame();
 		}
+		if (!isBoosting && BoostCount < maxBoost && (boostCharge += Time.deltaTime) >= secondsToChargeBoost) { boostCharge = 0; AddBoostNewSystem(); }
 		
 		//horizontal
 		float dx = 0f;

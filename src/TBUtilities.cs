@@ -216,7 +216,7 @@ public static class TBUtilities {
 		
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			defaultPath = Application.persistentDataPath;
+			defaultPath = Application.persistentDataPath + "/";
 		}
         else if (Application.platform == RuntimePlatform.IPhonePlayer)
         {

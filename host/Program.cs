@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Starts the game at its splash scene and plays it from typed commands, one a line (see README).
+/// Settings: RIDEORDIE_DATA (data folder), RIDEORDIE_WEB (web address; unset: the studio API stand-in
+/// is started on 127.0.0.1 at RIDEORDIE_PORT, or a free port).
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		if (string.IsNullOrEmpty(EngineHost.WebAddress))
+		{
+			int port;
+			int.TryParse(Environment.GetEnvironmentVariable("RIDEORDIE_PORT"), out port);
+			EngineHost.WebAddress = StudioServer.Start(port);
+		}
+		Scenes.Start();
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			if (!Command(line.Trim())) break;
+		}
+		StudioServer.Stop();
+		return 0;
+	}
+
+	/// <summary>
+	/// Runs one typed command; false when the game should end.
+	/// </summary>
+	public static bool Command(string line)
+	{
+		if (line.Length == 0 || line.StartsWith("#")) return true;
+		string[] parts = line.Split(new[] { ' ' }, 2);
+		string arg = parts.Length > 1 ? parts[1].Trim() : "";
+		switch (parts[0].ToLowerInvariant())
+		{
+			case "tap":
+				Send(arg, "HostTap", null);
+				break;
+			case "type":
+				string[] field = arg.Split(new[] { ' ' }, 2);
+				Send(field[0], "HostType", field.Length > 1 ? field[1] : "");
+				break;
+			case "key":
+				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				break;
+			case "tilt":
+				float tilt = float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
+				EngineHost.SetAxis("Horizontal", tilt);
+				EngineHost.SetAcceleration(new Vector3(tilt, 0, 0));
+				break;
+			case "click":
+				EngineHost.ClickCaption = arg;
+				break;
+			case "focus":
+				EngineHost.SetFocus(arg != "off");
+				break;
+			case "wait":
+				EngineHost.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture));
+				return !EngineHost.QuitRequested;
+			case "show":
+				Console.Write(Show());
+				return true;
+			case "quit":
+				return false;
+			default:
+				Console.WriteLine("unknown command: " + line);
+				return true;
+		}
+		EngineHost.Step(EngineHost.FixedStep);
+		return !EngineHost.QuitRequested;
+	}
+
+	static void Send(string objectName, string method, string value)
+	{
+		GameObject target = GameObject.Find(objectName);
+		if (target == null) Console.WriteLine("no active object named " + objectName);
+		else if (value == null) target.SendMessage(method, SendMessageOptions.RequireReceiver);
+		else target.SendMessage(method, value, SendMessageOptions.RequireReceiver);
+	}
+
+	/// <summary>
+	/// What is on screen: the scene, shown texts, tappable controls, OnGUI labels and the player's gold.
+	/// </summary>
+	public static string Show()
+	{
+		var text = new System.Text.StringBuilder();
+		text.AppendLine("scene: " + EngineHost.CurrentSceneName);
+		foreach (SpriteText sprite in Object.FindObjectsOfType(typeof(SpriteText)))
+		{
+			if (!string.IsNullOrEmpty(sprite.Text))
+				text.AppendLine("text " + sprite.gameObject.name + ": " + sprite.Text.Replace("\n", " / "));
+		}
+		var controls = new List<string>();
+		foreach (Object control in Object.FindObjectsOfType(typeof(IUIObject)))
+			controls.Add(((Component)control).gameObject.name);
+		text.AppendLine("tap: " + string.Join(", ", controls));
+		foreach (string label in EngineHost.GuiLabels)
+			text.AppendLine("gui: " + label);
+		text.AppendLine("gold: " + DriveOrDie.PlayerMoney);
+		return text.ToString();
+	}
+}

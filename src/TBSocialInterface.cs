@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Sharing through the social plug-ins: a tweet is shown in the tweet popup for editing and posted
+/// on its OK; a Facebook post goes to the player's feed, signing in first when there is no session.
+/// </summary>
+public static class TBSocialInterface
+{
+	/// <summary>
+	/// The picture the last tweet was opened with; the tweet itself carries only the text.
+	/// </summary>
+	public static string tweetImage;
+
+	public static void PostToTwitter(string text, string image)
+	{
+		tweetImage = image;
+		PopupTwitterController popup = PopupTwitterController.instance;
+		if (popup == null)
+		{
+			Debug.LogWarning("TBSocialInterface: no tweet popup to open.");
+			return;
+		}
+		// The popup's OK hands the edited text to ConfirmSend, which calls ConfirmTwitterPost.
+		if (!popup.okDelegate)
+		{
+			popup.okDelegate = popup.gameObject;
+			popup.okMethodToCall = "ConfirmSend";
+		}
+		PopupTwitterController.StaticOpen(text);
+		// Setting the text from code fires no value-changed delegate, so the count is shown here.
+		popup.charsLeftText.Text = "(" + (140 - text.Length) + ")";
+	}
+
+	public static void ConfirmTwitterPost(string text)
+	{
+		if (!TwitterAndroid.isLoggedIn())
+			TwitterAndroid.login();
+		TwitterAndroid.postUpdate(text);
+	}
+
+	public static void PostToFacebook(Dictionary<string, string> fields)
+	{
+		if (!FacebookAndroid.isSessionValid())
+			FacebookAndroid.login();
+		FacebookAndroid.postToFeed(fields);
+	}
+}
