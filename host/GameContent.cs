@@ -214,8 +214,8 @@ public static class GameContent
 		for (int i = 0; i < 12; i++)
 		{
 			GameObject chunk = B.Obj("RoadChunk", pool.transform);
-			GameObject left = B.Obj("CliffLeft", chunk.transform, new Vector3(-12.5f, 1f, 0));
-			GameObject right = B.Obj("CliffRight", chunk.transform, new Vector3(12.5f, 1f, 0));
+			GameObject left = B.Obj("CliffLeft", chunk.transform, new Vector3(-13.5f, 1f, 0));
+			GameObject right = B.Obj("CliffRight", chunk.transform, new Vector3(13.5f, 1f, 0));
 			Look(chunk);
 			B.Box(left, new Vector3(4f, 4f, 32f), true);
 			B.Box(right, new Vector3(4f, 4f, 32f), true);

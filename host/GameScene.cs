@@ -54,6 +54,8 @@ public static class GameScene
 		CharacterController body = B.Add<CharacterController>(player);
 		body.radius = 0.6f;
 		body.height = 1.6f;
+		// The bike's length, behind the controller: what an enemy's punch from the side meets.
+		B.Box(player, new Vector3(1.2f, 1.6f, 5f)).center = new Vector3(0, 0, -1f);
 		Rigidbody playerRigidbody = B.Add<Rigidbody>(player);
 		playerRigidbody.useGravity = false;
 		playerRigidbody.mass = 100f;
@@ -112,14 +114,14 @@ public static class GameScene
 		}
 		B.Add<EditedObjectPool>(carPool);
 
+		// The coins wait out of sight below the road (awake, so a coin handed out flies to its collector at once).
 		GameObject coinPool = B.Obj("CoinPool");
 		for (int i = 0; i < 30; i++)
 		{
-			GameObject coin = B.Obj("Coin", coinPool.transform);
+			GameObject coin = B.Obj("Coin", coinPool.transform, new Vector3(0, -100f, 0));
 			GameContent.Look(coin);
 			B.Box(coin, new Vector3(1.5f, 1.5f, 1.5f), true).center = new Vector3(0, 0.75f, 0);
 			B.Add<PickupItem>(coin).itemType = PickupItem.ItemType.Coin;
-			coin.SetActive(false);
 		}
 		B.Add<EditedObjectPool>(coinPool);
 

@@ -310,10 +310,16 @@ public static class MenuScene
 		UIScrollList reel = B.Obj<UIScrollList>("SlotReel", panel);
 		reel.viewableArea = new Vector2(20f, 30f);
 		reel.renderCamera = guiCamera;
-		UIButton spin = Button("SpinButton", panel, "Spin", machine, "Spin");
-		Anim(spin.gameObject, "SlotMachineSpinHide", 0.3f);
+		// The spin button's hide clip slides it away (played backwards it comes back); no curves are sampled here, so
+		// the clip's ends show and hide the button through the holder's ShowOkButton/HideOkButton.
+		GameObject spinRoot = B.Obj("SpinButtonRoot", panel);
+		UIButton spin = Button("SpinButton", spinRoot.transform, "Spin", machine, "Spin");
+		Anim(spinRoot, "SlotMachineSpinHide", 0.3f, "ShowOkButton", 0f);
+		spinRoot.GetComponent<Animation>().clip.AddEvent(new AnimationEvent { functionName = "HideOkButton", time = 0.3f });
+		Popup1ButtonController spinHolder = B.Add<Popup1ButtonController>(spinRoot);
+		spinHolder.okButton = spin;
 		machine.goldScroller = reel;
-		machine.spinButton = spin.gameObject;
+		machine.spinButton = spinRoot;
 		machine.respinButton = Button("RespinButton", panel, "Spin again (AppKey)", machine, "AppKeySpinAgainMain").gameObject;
 		machine.respinButton2 = Button("RespinButton2", panel, "Spin again (AppKey)", machine, "AppKeySpinAgain").gameObject;
 		machine.goldItemPrefab = item;

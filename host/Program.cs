@@ -77,10 +77,25 @@ public static class Program
 
 	static void Send(string objectName, string method, string value)
 	{
-		GameObject target = GameObject.Find(objectName);
+		GameObject target = Find(objectName);
 		if (target == null) Console.WriteLine("no active object named " + objectName);
 		else if (value == null) target.SendMessage(method, SendMessageOptions.RequireReceiver);
 		else target.SendMessage(method, value, SendMessageOptions.RequireReceiver);
+	}
+
+	/// <summary>
+	/// The active object of that name; "NAME N" is the N-th of the rows that share a name (from 1).
+	/// </summary>
+	static GameObject Find(string name)
+	{
+		int space = name.LastIndexOf(' ');
+		int place;
+		if (space < 0 || !int.TryParse(name.Substring(space + 1), out place)) return GameObject.Find(name);
+		foreach (Transform candidate in Object.FindObjectsOfType(typeof(Transform)))
+		{
+			if (candidate.gameObject.name == name.Substring(0, space) && --place == 0) return candidate.gameObject;
+		}
+		return null;
 	}
 
 	/// <summary>

@@ -204,11 +204,6 @@ public class CarPickerController : MonoBehaviour
 		}
 	}
 
-	void OnDestroy()
-	{
-		AppKeyHelper.statusChanged -= AppKeyStatusChanged;
-	}
-
 	void OnApplicationPause(bool pause)
 	{
 		// Recheck on resume, since the app key state can change while the app is in the
@@ -230,6 +225,8 @@ public class CarPickerController : MonoBehaviour
 	
 	public void AppKeyStatusChanged(bool appKeyEnabled)
 	{
+		// The listener is never removed, so a carousel from an earlier menu load still hears the status.
+		if (!this) return;
 		// The helper reports enabled, while SetAppKeyLocks takes locked, hence the negation.
 		SetAppKeyLocks(!appKeyEnabled);
 	}
@@ -283,7 +280,9 @@ public class CarPickerController : MonoBehaviour
 		{
 			carStatScreen.SetCar(selectedCarStats);
 		}
-		if (selectedCarStats != null) CheckCarUnlockStatus();
+		// The app key check can answer before the carousel has picked a bike.
+		if (selectedCarStats == null) return;
+		CheckCarUnlockStatus();
 	}
 	
 	public void UnlockCurrentCar()

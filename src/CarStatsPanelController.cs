@@ -41,6 +41,8 @@ public class CarStatsPanelController : MonoBehaviour
 	/// </summary>
 	public void RefreshStats(bool refreshPickers=true)
 	{
+		// A menu opened from the game asks before the carousel has snapped to a bike; SetCar refreshes then.
+		if (currentCar == null) return;
 		carName.Text = "- " + currentCar.Name + " -";
 		statSpeed.SetValue(currentCar.TopSpeed);
 		statHandling.SetValue(currentCar.Handling);		

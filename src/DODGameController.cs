@@ -56,6 +56,7 @@ public class DODGameController : MonoBehaviour {
 	
 	void Start () {
 		DriveOrDie.EnemySpawnCursor = enemyCarSpawnCursor;
+		Time.timeScale = 1;
 		StartCoroutine(LoadGame());
 		
 	}

@@ -57,7 +57,8 @@ public class MissionItemController : MonoBehaviour {
 			instructionText.Text = newMission.instructions;
 		}
 		// The list fills before the carousel has picked a bike; OpenMissionSelect checks the locks again.
-		if (DriveOrDie.playerBikeKey != null) CheckLocks();
+		if (DriveOrDie.playerBikeKey == null) return;
+		CheckLocks();
 	}
 
 	/// <summary>

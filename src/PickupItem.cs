@@ -20,7 +20,7 @@ public class PickupItem : MonoBehaviour {
 	void OnTriggerEnter( Collider other )
 	{
 		// Layer 18 is the player layer; any other collider is ignored.
-		if(other.gameObject.layer == 18)//Player
+		if(other.gameObject.layer == 18 && targetTransform == null)//Player
 		{
 			targetTransform = other.transform;
 			StartCoroutine(Collect());
@@ -67,6 +67,7 @@ public class PickupItem : MonoBehaviour {
 		}
 		
 		// Disabled rather than destroyed so pooled items can be reused.
+		targetTransform = null;
 		gameObject.SetActive(false);
 	}
 }

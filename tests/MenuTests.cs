@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +15,7 @@ public class MenuTests
 	/// <summary>Loads the menu with the given gold, no bike chosen yet and bike 1 fresh, then plays the commands.</summary>
 	static string Open(int gold, string commands)
 	{
-		Load();
+		TestHost.Load(1);
 		DriveOrDie.PlayerMoney = gold;
 		DriveOrDie.playerCarResourceName = DriveOrDie.playerBikeKey = null;
 		DriveOrDie.startMenuAtMissionScreen = DriveOrDie.startMenuAtBuyGoldScreen = false;
@@ -24,13 +23,6 @@ public class MenuTests
 		Popup1ButtonController.openPopupCount = 0;
 		AppKeyManager.AllowForTest(false);
 		return TestHost.Play("wait 1\n" + commands);
-	}
-
-	static void Load()
-	{
-		TestHost.Load(1);
-		// A reset destroys the last scene's carousel without OnDestroy, so its app key listener is dropped here.
-		typeof(AppKeyHelper).GetField("statusChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	static Component Row(string list, int index)
@@ -141,7 +133,7 @@ public class MenuTests
 		Assert.Contains(GA_Queue.Items, item => "PurchaseBike:02-Viper".Equals(item.Parameters["event_id"]));
 
 		// Still unlocked after the menu loads again; choosing it now goes on to the missions.
-		Load();
+		TestHost.Load(1);
 		TestHost.Play("wait 1\ntap CarSelectButton\nwait 0.5");
 		Assert.Equal("002.Viper", Picker.selectedCar.carObject.name);
 		Assert.True(Picker.selectedCarStats.Purchased);
@@ -344,6 +336,7 @@ public class MenuTests
 		Assert.Equal(10, machine.goldScroller.Count);
 		string shown = TestHost.Play("tap SpinButton\nwait 1");
 		Assert.DoesNotContain("BackButton", shown);
+		Assert.DoesNotContain("SpinButton", shown);
 		shown = TestHost.Play("wait 4");
 		int won = machine.goldScroller.SnappedItem.gameObject.GetComponent<SlotMachineItemController>().gold;
 		Assert.Equal(6, machine.goldScroller.SnappedItem.Index);
@@ -356,6 +349,7 @@ public class MenuTests
 		shown = TestHost.Play("tap BackButton\nwait 0.5\ntap SlotMachineButton\nwait 1.5");
 		Assert.Equal(0, machine.goldScroller.Count);
 		Assert.Matches(@"text SlotCountdown: \d\d:\d\d:\d\d", shown);
+		Assert.DoesNotContain("SpinButton", shown);
 		Assert.Equal(won, DriveOrDie.PlayerMoney);
 	}
 
@@ -386,5 +380,29 @@ public class MenuTests
 			Assert.InRange(pack.goldAmountText.GetWidth(pack.goldAmountText.Text), 30f, 39.01f);
 			Assert.InRange(pack.priceText.GetWidth(pack.priceText.Text), 30f, 39.01f);
 		}
+	}
+
+	[Fact]
+	public void MenuLoadedFromTheGameOpensMissionsOrTheGoldStore()
+	{
+		DriveOrDie.playerCarResourceName = "001.Honda";
+		DriveOrDie.playerBikeKey = "1";
+		DriveOrDie.startMenuAtMissionScreen = true;
+		TestHost.Load(1);
+		TestHost.Play("wait 1");
+		Assert.Equal("SelectMission", Panels.currentMenu);
+		Assert.Contains("text CarName: - Honda -", TestHost.Play("tap BackButton\nwait 0.5"));
+
+		// A powerup bought short of gold in the game refunds and sends the player to the gold store.
+		TestHost.Load(2);
+		BuyPowerupController buy = new GameObject("BuyPowerup").AddComponent<BuyPowerupController>();
+		bool refunded = false;
+		buy.purchaseSuccessfulDelegate = powerup => false;
+		buy.refundDelegate = () => refunded = true;
+		buy.BuyButtonPressed();
+		TestHost.Play("wait 1");
+		Assert.True(refunded);
+		Assert.Equal("RideOrDie_Menu", EngineHost.CurrentSceneName);
+		Assert.Equal("BuyGold", Panels.currentMenu);
 	}
 }
