@@ -283,7 +283,7 @@ public static class GameContent
 		return pool;
 	}
 
-	/// <summary>A sky around the camera: scrolling rain clouds, or a sunset with drifting colours over a sea.</summary>
+	/// <summary>A sky around the camera: scrolling rain clouds with lightning, or a sunset with drifting colours over a sea.</summary>
 	static GameObject Skybox(string name, bool sunset)
 	{
 		GameObject sky = EngineHost.Prefab(name);
@@ -295,7 +295,18 @@ public static class GameContent
 			Look(sea).sharedMesh = new Mesh { uv = new Vector2[4] };
 			B.Add<WaterTexture>(sea);
 		}
-		else B.Add<ScrollingTexture>(sky).speed = new Vector2(0.05f, 0f);
+		else
+		{
+			B.Add<ScrollingTexture>(sky).speed = new Vector2(0.05f, 0f);
+			// Lightning far ahead: RandomlyAnimate flashes it now and then once the skybox is set up.
+			GameObject lightning = B.Obj("Lightning", sky.transform, new Vector3(0, 60f, 300f));
+			Look(lightning);
+			Animation flash = B.Add<Animation>(lightning);
+			flash.clip = new AnimationClip("LightningFlash", 0.3f);
+			flash.AddClip(flash.clip, flash.clip.name);
+			flash.playAutomatically = false;
+			B.Add<RandomlyAnimate>(lightning);
+		}
 		return sky;
 	}
 

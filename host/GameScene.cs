@@ -28,6 +28,8 @@ public static class GameScene
 		GameObject introCamera = B.Obj("IntroCamera", null, new Vector3(20f, 15f, -30f));
 		B.Add<Camera>(introCamera);
 		Anim(introCamera, "IntroFlyover", 3f);
+		// The flyover's clip has no curves here: the camera drifts forward until BeginGame destroys it.
+		B.Add<ConstantMotion>(introCamera).motionPerSecond = new Vector3(0, 0, 12f);
 		introCamera.SetActive(false);
 
 		// The player: a CharacterController on the player layer; its bike is added at BeginGame.
@@ -76,7 +78,23 @@ public static class GameScene
 		playerScript.coinMagnet = magnet.transform;
 		GameObject explosion = EngineHost.Prefab("PlayerExplosion");
 		B.Add<ParticleEmitter>(explosion);
+		// Debris that falls on the desert floor, stops at its first contact (ColSensorPE) and lies there.
+		foreach (float x in new[] { -2f, 2f })
+		{
+			GameObject debris = B.Obj("Debris", explosion.transform, new Vector3(x, 1f, 0));
+			GameContent.Look(debris);
+			B.Box(debris, new Vector3(0.4f, 0.4f, 0.4f));
+			B.Add<Rigidbody>(debris);
+			B.Add<ColSensorPE>(debris);
+		}
 		playerScript.explosionPrefab = explosion;
+
+		// The desert below the road, kept under the player along z (its top at y -1, below every box on the road).
+		MoveAlongZPlane floor = B.Obj<MoveAlongZPlane>("DesertFloor", null, new Vector3(0, -1.5f, 100f));
+		GameContent.Look(floor.gameObject);
+		B.Box(floor.gameObject, new Vector3(120f, 1f, 400f));
+		floor.worldCursor = player.transform;
+		floor.offset = new Vector3(0, -1.5f, 100f);
 
 		PlayerCamera follow = B.Add<PlayerCamera>(rig);
 		follow.target = player.transform;
@@ -244,10 +262,16 @@ public static class GameScene
 
 		Bar(B.Obj("LevelProgress", gui.transform, new Vector3(0, 45f, 0)), 60f);
 
+		// The tilt hint fades in, holds, fades out and goes; the keyboard hint is for desktop builds (off on Android).
 		SpriteText tilt = Text("TiltToSteer", gui.transform, "Tilt to steer");
-		Anim(tilt.gameObject, "TiltHint", 3f, "Deactivate", 3f);
+		AnimationClip tiltHint = Anim(tilt.gameObject, "TiltHint", 3f, "Deactivate", 3f).GetClip("TiltHint");
+		tiltHint.AddEvent(new AnimationEvent { functionName = "TextFadeIn", time = 0f });
+		tiltHint.AddEvent(new AnimationEvent { functionName = "TextFadeOut", time = 2.4f, floatParameter = 1f });
 		B.Add<CommonMessageReceivers>(tilt.gameObject);
+		B.Add<FadeEZGUIText>(tilt.gameObject);
 		SpriteText keys = Text("MacControls", gui.transform, "Keys: U punch, I kick, Space wheelie, P or Escape pause");
+		EnableBasedOnPlatform keysPlatform = B.Add<EnableBasedOnPlatform>(keys.gameObject);
+		keysPlatform.EnableOnMac = keysPlatform.EnableOnEditor = true;
 		GameObject smashCars = B.Obj("SmashCars", gui.transform);
 		GameContent.Look(smashCars);
 		Anim(smashCars, "SmashCarsHint", 2f);
@@ -375,6 +399,9 @@ public static class GameScene
 		tweet.playOpenSound = false;
 		tweetOk.scriptWithMethodToInvoke = tweet;
 		tweetCancel.scriptWithMethodToInvoke = tweet;
+
+		// The debug overlay: a window listing QDebug.Log lines.
+		B.Obj<QDebugGUI>("QDebug").isActive = true;
 
 		// The player's boosts are heard by the boost GUI and the music.
 		playerScript.boostDelegates = new[] { boostObj, musicObj };

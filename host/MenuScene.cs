@@ -49,6 +49,7 @@ public static class MenuScene
 		Button("SlotMachineButton", title, "Daily Spin", menu, "OpenSlotMachine");
 		Button("BuyGoldButton", title, "Buy Gold", menu, "OpenBuyGold_Title");
 		Button("TellFriendButton", title, "Tell a friend", menu, "TellFriendClicked");
+		OnlineScene.AddToMenu(gui, title, menu);
 
 		BuildCarSelect(menu);
 		BuildMissionSelect(menu);
@@ -80,7 +81,8 @@ public static class MenuScene
 		GameObject appKeyIcon = B.Obj("AppKeyIcon", item.transform, new Vector3(0, 6.45f, -40f));
 		GameContent.Look(lockIcon);
 		GameContent.Look(appKeyIcon);
-		Anim(rotator, "CarSelected", 0.5f);
+		Anim(rotator, "CarSelected", 0.5f, "Restore", 0f);
+		B.Add<RestoreRotation>(rotator);
 		B.Add<UIListItem>(item);
 		CarSelectCarController itemController = B.Add<CarSelectCarController>(item);
 		itemController.carRotator = rotator;

@@ -165,6 +165,7 @@ public class LeaderboardController : MonoBehaviour
 			nameChangePopup.ShowOkButton();
 			// After a failure the next OK closes the popup instead of retrying.
 			nameChangePopup.closeOnOkPressed = true;
+			nameChangePopup.okDelegate = null;
 		}
 	}
 }

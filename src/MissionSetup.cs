@@ -49,5 +49,6 @@ public class MissionSetup : MonoBehaviour
 		GameObject myChunk = Instantiate(Resources.Load("Skyboxes/" + skyboxName)) as GameObject;
 		// Parenting the skybox to the camera keeps it moving with the view.
 		myChunk.transform.parent = mainCameraTransform;
+		myChunk.BroadcastMessage("StartPlaying", null, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -66,6 +66,7 @@ public sealed class TrackAnywhere : MonoBehaviour
 	
     private void Awake()
     {
+		DontDestroyOnLoad(gameObject);
 		if (debugging)
 			Debug.Log("TrackAnywhere: Awake() called!");
 
