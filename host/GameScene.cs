@@ -399,6 +399,7 @@ public static class GameScene
 		tweet.playOpenSound = false;
 		tweetOk.scriptWithMethodToInvoke = tweet;
 		tweetCancel.scriptWithMethodToInvoke = tweet;
+		OnlineScene.AddToGame(gameOver, tweet);
 
 		// The debug overlay: a window listing QDebug.Log lines.
 		B.Obj<QDebugGUI>("QDebug").isActive = true;

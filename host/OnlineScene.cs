@@ -46,11 +46,13 @@ public static class OnlineScene
 		panel.SetActive(false);
 
 		// The high-score window (OnGUI); while it is open the title and the menu's keys rest, so escape closes it.
+		// onMainMenu stays off: the MenuController already quits on escape at the title and goes back elsewhere.
 		GameAnywhereGUI window = B.Obj<GameAnywhereGUI>("GameAnywhereGUI");
 		window.gameDisplayName = "Battle Bikes: Ride or Die";
 		window.DeactivateWhileAnnouncing = new[] { title.gameObject, menu.gameObject };
 		Button("HighScoresButton", title, "High Scores", window, "OpenHighScores");
 
+		// The leaderboard screen: its button starts ChangeLeaderboard (a message to a coroutine starts it, as in the engine).
 		LeaderboardController leaderboard = BuildLeaderboard(gui);
 		Button("LeaderboardButton", title, "Leaderboard", leaderboard, "ChangeLeaderboard");
 	}

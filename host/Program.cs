@@ -43,7 +43,8 @@ public static class Program
 				break;
 			case "type":
 				string[] field = arg.Split(new[] { ' ' }, 2);
-				Send(field[0], "HostType", field.Length > 1 ? field[1] : "");
+				if (Find(field[0]) == null) EngineHost.TypedText = arg;
+				else Send(field[0], "HostType", field.Length > 1 ? field[1] : "");
 				break;
 			case "key":
 				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
@@ -116,6 +117,8 @@ public static class Program
 		text.AppendLine("tap: " + string.Join(", ", controls));
 		foreach (string label in EngineHost.GuiLabels)
 			text.AppendLine("gui: " + label);
+		foreach (string url in EngineHost.OpenedUrls)
+			text.AppendLine("opened: " + url);
 		text.AppendLine("gold: " + DriveOrDie.PlayerMoney);
 		return text.ToString();
 	}

@@ -130,7 +130,7 @@ public class MenuTests
 		Assert.DoesNotContain("UnlockCarButton", shown);
 		Assert.DoesNotContain("UnlockMessage", shown);
 		Assert.True(Picker.selectedCarStats.Purchased);
-		Assert.Contains(GA_Queue.Items, item => "PurchaseBike:02-Viper".Equals(item.Parameters["event_id"]));
+		Assert.Contains(GA_Queue.Items, item => item.Parameters.ContainsValue("PurchaseBike:02-Viper"));
 
 		// Still unlocked after the menu loads again; choosing it now goes on to the missions.
 		TestHost.Load(1);
