@@ -30,4 +30,30 @@ public static class B
 		box.isTrigger = trigger;
 		return box;
 	}
+
+	/// <summary>
+	/// An EZGUI button whose editor-set method is sent to the script when it is tapped.
+	/// </summary>
+	public static UIButton Button(string name, Transform parent, string text, MonoBehaviour script, string method)
+	{
+		UIButton button = Obj<UIButton>(name, parent);
+		if (text.Length > 0) button.Text = text;
+		button.scriptWithMethodToInvoke = script;
+		button.methodToInvoke = method;
+		return button;
+	}
+
+	/// <summary>
+	/// Adds a clip (with at most one event) to the object's Animation; the first clip is its default.
+	/// </summary>
+	public static Animation Anim(GameObject go, string clipName, float length, string eventName = null, float eventTime = 0f)
+	{
+		Animation animation = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
+		AnimationClip clip = new AnimationClip(clipName, length);
+		if (eventName != null) clip.AddEvent(new AnimationEvent { functionName = eventName, time = eventTime });
+		animation.AddClip(clip, clipName);
+		if (animation.clip == null) animation.clip = clip;
+		animation.playAutomatically = false;
+		return animation;
+	}
 }

@@ -27,7 +27,7 @@ public static class GameScene
 
 		GameObject introCamera = B.Obj("IntroCamera", null, new Vector3(20f, 15f, -30f));
 		B.Add<Camera>(introCamera);
-		Anim(introCamera, "IntroFlyover", 3f);
+		B.Anim(introCamera, "IntroFlyover", 3f);
 		// The flyover's clip has no curves here: the camera drifts forward until BeginGame destroys it.
 		B.Add<ConstantMotion>(introCamera).motionPerSecond = new Vector3(0, 0, 12f);
 		introCamera.SetActive(false);
@@ -197,7 +197,7 @@ public static class GameScene
 			GameObject slot = B.Obj("HeartSlot" + i, heartRoot.transform, new Vector3(i * 6f, 0, 0));
 			GameObject heart = B.Obj("Heart" + i, slot.transform);
 			B.Add<SpriteText>(heart).Text = "\u2665";
-			Anim(heart, "HeartDismiss", 0.3f, "Deactivate", 0.3f);
+			B.Anim(heart, "HeartDismiss", 0.3f, "Deactivate", 0.3f);
 			B.Add<CommonMessageReceivers>(heart);
 			heartBar.hearts.Add(heart);
 			slot.SetActive(i <= playerScript.maxHealth);
@@ -228,22 +228,22 @@ public static class GameScene
 		goldCounter.goldIcon = goldIcon;
 
 		GameObject boostObj = B.Obj("BoostGUI", gui.transform, new Vector3(60f, -20f, 0));
-		UIButton boostButton = Button("BoostButton", boostObj.transform, "Boost", null, "BoostButtonTapped");
+		UIButton boostButton = B.Button("BoostButton", boostObj.transform, "Boost", null, "BoostButtonTapped");
 		UIProgressBar boostButtonBar = Bar(B.Obj("BoostButtonBar", boostObj.transform), 8f);
 		UIProgressBar boostChargeBar = Bar(B.Obj("BoostChargeBar", boostObj.transform, new Vector3(0, 6f, 0)), 8f);
-		Anim(boostChargeBar.gameObject, "ShowBoostBar", 0.3f);
-		Anim(boostChargeBar.gameObject, "HideBoostBar", 0.3f);
+		B.Anim(boostChargeBar.gameObject, "ShowBoostBar", 0.3f);
+		B.Anim(boostChargeBar.gameObject, "HideBoostBar", 0.3f);
 		GameObject[] fliers = new GameObject[5];
 		for (int i = 0; i < fliers.Length; i++)
 		{
 			fliers[i] = B.Obj("BoostFlier" + (i + 1), boostObj.transform, new Vector3(-10f - 4f * i, 0, 0));
 			B.Add<SpriteText>(fliers[i]).Text = "BOOST";
-			Anim(fliers[i], "BoostFly" + (i + 1), 0.5f);
-			Anim(fliers[i], "BoostDismiss", 0.5f, "Deactivate", 0.5f);
+			B.Anim(fliers[i], "BoostFly" + (i + 1), 0.5f);
+			B.Anim(fliers[i], "BoostDismiss", 0.5f, "Deactivate", 0.5f);
 			B.Add<CommonMessageReceivers>(fliers[i]);
 			fliers[i].SetActive(false);
 		}
-		Anim(boostObj, "BoostActive", 1f);
+		B.Anim(boostObj, "BoostActive", 1f);
 		BoostController boost = B.Add<BoostController>(boostObj);
 		boost.playerCar = playerScript;
 		boost.boostButton = boostButton;
@@ -253,8 +253,8 @@ public static class GameScene
 		boostButton.scriptWithMethodToInvoke = boost;
 
 		GameObject attackObj = B.Obj("AttackButtons", gui.transform, new Vector3(0, -40f, 0));
-		UIButton punchButton = Button("PunchButton", attackObj.transform, "Punch", null, null);
-		UIButton kickButton = Button("KickButton", attackObj.transform, "Kick", null, null);
+		UIButton punchButton = B.Button("PunchButton", attackObj.transform, "Punch", null, null);
+		UIButton kickButton = B.Button("KickButton", attackObj.transform, "Kick", null, null);
 		AttackButtonController attack = B.Add<AttackButtonController>(attackObj);
 		attack.punchLeftButton = punchButton;
 		attack.punchRightButton = kickButton;
@@ -264,7 +264,7 @@ public static class GameScene
 
 		// The tilt hint fades in, holds, fades out and goes; the keyboard hint is for desktop builds (off on Android).
 		SpriteText tilt = Text("TiltToSteer", gui.transform, "Tilt to steer");
-		AnimationClip tiltHint = Anim(tilt.gameObject, "TiltHint", 3f, "Deactivate", 3f).GetClip("TiltHint");
+		AnimationClip tiltHint = B.Anim(tilt.gameObject, "TiltHint", 3f, "Deactivate", 3f).GetClip("TiltHint");
 		tiltHint.AddEvent(new AnimationEvent { functionName = "TextFadeIn", time = 0f });
 		tiltHint.AddEvent(new AnimationEvent { functionName = "TextFadeOut", time = 2.4f, floatParameter = 1f });
 		B.Add<CommonMessageReceivers>(tilt.gameObject);
@@ -274,21 +274,21 @@ public static class GameScene
 		keysPlatform.EnableOnMac = keysPlatform.EnableOnEditor = true;
 		GameObject smashCars = B.Obj("SmashCars", gui.transform);
 		GameContent.Look(smashCars);
-		Anim(smashCars, "SmashCarsHint", 2f);
+		B.Anim(smashCars, "SmashCarsHint", 2f);
 
 		GameObject popupPool = B.Obj("BonusPopupPool", gui.transform);
 		for (int i = 0; i < 6; i++)
 		{
 			GameObject popupObj = B.Obj("BonusPopup", popupPool.transform);
 			SpriteText popupText = B.Add<SpriteText>(popupObj);
-			Anim(popupObj, "BonusPop", 0.3f);
+			B.Anim(popupObj, "BonusPop", 0.3f);
 			BonusPopupController popup = B.Add<BonusPopupController>(popupObj);
 			popup.textObject = popupText;
 			popup.resetZ = true;
 			popupObj.SetActive(false);
 		}
 		EditedObjectPool bonusPool = B.Add<EditedObjectPool>(popupPool);
-		Anim(gui, "DismissGameGUI", 1f);
+		B.Anim(gui, "DismissGameGUI", 1f);
 
 		// The loading screen: progress, the powerups to take along, and Play once everything has loaded.
 		GameObject loading = B.Obj("LoadingScreen", guiCamera.transform, new Vector3(0, 0, 50f));
@@ -298,14 +298,14 @@ public static class GameScene
 		GameObject powerupPanel = B.Obj("PowerupPanel", loading.transform);
 		GameObject powerupList = B.Obj("PowerupList", powerupPanel.transform);
 		GameObject playPanel = B.Obj("PlayButtonPanel", loading.transform);
-		UIButton playButton = Button("PlayButton", playPanel.transform, "Play", null, "PlayGame");
+		UIButton playButton = B.Button("PlayButton", playPanel.transform, "Play", null, "PlayGame");
 		playPanel.SetActive(false);
 		GameObject powerupItem = EngineHost.Prefab("PowerupItem");
 		GameObject itemIcon = B.Obj("Icon", powerupItem.transform);
 		SpriteText itemQuantity = Text("Quantity", powerupItem.transform, "");
 		GameObject itemCheck = B.Obj("Checkmark", powerupItem.transform);
 		GameContent.Look(itemCheck);
-		Anim(itemCheck, "Checkmark", 0.3f);
+		B.Anim(itemCheck, "Checkmark", 0.3f);
 		B.Add<UIListItem>(powerupItem);
 		PowerupItemController itemController = B.Add<PowerupItemController>(powerupItem);
 		itemController.quantityText = itemQuantity;
@@ -315,7 +315,7 @@ public static class GameScene
 		scroller.renderCamera = guiCamera;
 		scroller.viewableArea = new Vector2(60f, 20f);
 		B.Add<PowerupScroller>(powerupList).powerupItemPrefab = powerupItem;
-		Anim(loading, "LoadingScreenDismiss", 0.5f, "Deactivate", 0.5f);
+		B.Anim(loading, "LoadingScreenDismiss", 0.5f, "Deactivate", 0.5f);
 		B.Add<CommonMessageReceivers>(loading);
 		LoadingScreenController loadingScreen = B.Add<LoadingScreenController>(loading);
 		loadingScreen.showPowerups = true;
@@ -345,10 +345,10 @@ public static class GameScene
 		gameOver.bonus = Text("GameOverBonus", over.transform, "");
 		gameOver.totalGold = Text("GameOverTotal", over.transform, "");
 		gameOver.quote = Text("GameOverQuote", over.transform, "");
-		gameOver.menuButton = Button("MenuButton", over.transform, "", controller, "BackToMenu");
-		gameOver.retryButton = Button("RetryButton", over.transform, "", controller, "PlayAgain");
-		Button("FacebookButton", over.transform, "", gameOver, "ClickedFacebook");
-		Button("TwitterButton", over.transform, "", gameOver, "ClickedTwitter");
+		gameOver.menuButton = B.Button("MenuButton", over.transform, "", controller, "BackToMenu");
+		gameOver.retryButton = B.Button("RetryButton", over.transform, "", controller, "PlayAgain");
+		B.Button("FacebookButton", over.transform, "", gameOver, "ClickedFacebook");
+		B.Button("TwitterButton", over.transform, "", gameOver, "ClickedTwitter");
 		gameOver.goldIcon = goldIconOver;
 		gameOver.bonusGoldIcon = bonusIconOver;
 		gameOver.totalGoldIcon = totalIconOver;
@@ -356,18 +356,18 @@ public static class GameScene
 		GameContent.Look(addUp);
 		B.Add<UIPanel>(addUp);
 		B.Add<CommonMessageReceivers>(addUp);
-		Anim(addUp, "GoldFly", 0.3f, "Destroy", 0.3f).playAutomatically = true;
+		B.Anim(addUp, "GoldFly", 0.3f, "Destroy", 0.3f).playAutomatically = true;
 		gameOver.goldAddUpPrefab = addUp;
 		gameOver.gameController = controller;
-		Anim(over, "GameOverOpen", 1f, "StartAddUp", 0.5f);
+		B.Anim(over, "GameOverOpen", 1f, "StartAddUp", 0.5f);
 
 		// Pause popup: its open clip shows the OK button, its dismiss clip hides it again.
 		GameObject pauseObj = B.Obj("PausePopup", guiCamera.transform, new Vector3(1000f, 1000f, 1000f));
-		UIButton pauseOk = Button("PauseOkButton", pauseObj.transform, "OK", null, "OkButtonPressed");
+		UIButton pauseOk = B.Button("PauseOkButton", pauseObj.transform, "OK", null, "OkButtonPressed");
 		SpriteText pauseText = Text("PauseText", pauseOk.transform, "Paused");
 		pauseOk.gameObject.SetActive(false);
-		Anim(pauseObj, "OpenPopup", 0.3f, "ShowOkButton", 0f);
-		Anim(pauseObj, "DismissPopup", 0.3f, "HideOkButton", 0.3f);
+		B.Anim(pauseObj, "OpenPopup", 0.3f, "ShowOkButton", 0f);
+		B.Anim(pauseObj, "DismissPopup", 0.3f, "HideOkButton", 0.3f);
 		B.Add<AudioSource>(pauseObj).playOnAwake = false;
 		Popup1ButtonController pause = B.Add<Popup1ButtonController>(pauseObj);
 		pause.guiCamera = guiCamera;
@@ -380,15 +380,15 @@ public static class GameScene
 
 		// The tweet popup the game over's Twitter button opens.
 		GameObject tweetObj = B.Obj("TwitterPopup", guiCamera.transform, new Vector3(1000f, 1000f, 1000f));
-		UIButton tweetOk = Button("TweetOkButton", tweetObj.transform, "Tweet", null, "OkButtonPressed");
-		UIButton tweetCancel = Button("TweetCancelButton", tweetObj.transform, "Cancel", null, "CancelButtonPressed");
+		UIButton tweetOk = B.Button("TweetOkButton", tweetObj.transform, "Tweet", null, "OkButtonPressed");
+		UIButton tweetCancel = B.Button("TweetCancelButton", tweetObj.transform, "Cancel", null, "CancelButtonPressed");
 		UITextField tweetText = B.Obj<UITextField>("TweetText", tweetObj.transform);
 		SpriteText tweetMessage = Text("TweetMessage", tweetObj.transform, "");
 		SpriteText charsLeft = Text("TweetCharsLeft", tweetObj.transform, "");
 		tweetOk.gameObject.SetActive(false);
 		tweetCancel.gameObject.SetActive(false);
-		Anim(tweetObj, "OpenPopup", 0.3f, "ShowAllButtons", 0f);
-		Anim(tweetObj, "DismissPopup", 0.3f, "HideAllButtons", 0.3f);
+		B.Anim(tweetObj, "OpenPopup", 0.3f, "ShowAllButtons", 0f);
+		B.Anim(tweetObj, "DismissPopup", 0.3f, "HideAllButtons", 0.3f);
 		PopupTwitterController tweet = B.Add<PopupTwitterController>(tweetObj);
 		tweet.guiCamera = guiCamera;
 		tweet.messageText = tweetMessage;
@@ -438,32 +438,11 @@ public static class GameScene
 		return sprite;
 	}
 
-	static UIButton Button(string name, Transform parent, string text, MonoBehaviour script, string method)
-	{
-		UIButton button = B.Obj<UIButton>(name, parent);
-		if (text.Length > 0) button.Text = text;
-		button.scriptWithMethodToInvoke = script;
-		button.methodToInvoke = method;
-		return button;
-	}
-
 	static UIProgressBar Bar(GameObject go, float width)
 	{
 		UIProgressBar bar = B.Add<UIProgressBar>(go);
 		bar.width = width;
 		bar.height = 2f;
 		return bar;
-	}
-
-	/// <summary>Adds a clip (with at most one event) to the object's Animation; the first clip is its default.</summary>
-	static Animation Anim(GameObject go, string clipName, float length, string eventName = null, float eventTime = 0f)
-	{
-		Animation animation = go.GetComponent<Animation>() ?? B.Add<Animation>(go);
-		AnimationClip clip = new AnimationClip(clipName, length);
-		if (eventName != null) clip.AddEvent(new AnimationEvent { functionName = eventName, time = eventTime });
-		animation.AddClip(clip, clipName);
-		if (animation.clip == null) animation.clip = clip;
-		animation.playAutomatically = false;
-		return animation;
 	}
 }

@@ -30,7 +30,7 @@ public static class MenuScene
 		Transform gui = guiCamera.transform;
 
 		// The gold display (always shown): tapping it opens the gold store.
-		GameObject goldDisplay = Button("GoldDisplayButton", gui, "", menu, "OpenBuyGold_GoldDisplay").gameObject;
+		GameObject goldDisplay = B.Button("GoldDisplayButton", gui, "", menu, "OpenBuyGold_GoldDisplay").gameObject;
 		goldDisplay.transform.localPosition = new Vector3(35f, 45f, 50f);
 		menu.playerGoldText = Text("PlayerGold", goldDisplay.transform, "0");
 		menu.playerGoldText.anchor = SpriteText.Anchor_Pos.Middle_Right;
@@ -38,17 +38,17 @@ public static class MenuScene
 
 		// The back button, hidden while the slot machine spins.
 		GameObject back = B.Obj("BackButtonPanel", gui, new Vector3(-40f, 45f, 50f));
-		Button("BackButton", back.transform, "Back", menu, "GoBack");
+		B.Button("BackButton", back.transform, "Back", menu, "GoBack");
 		menu.menuBackButton = B.Add<UIPanel>(back);
 
 		// Title.
 		Transform title = Panel("Title", "TitlePanel");
 		Text("GameTitle", title, "Ride or Die");
-		Button("CarSelectButton", title, "Play", menu, "OpenCarSelect");
-		Button("ItemStoreButton", title, "Items", menu, "OpenItemStore");
-		Button("SlotMachineButton", title, "Daily Spin", menu, "OpenSlotMachine");
-		Button("BuyGoldButton", title, "Buy Gold", menu, "OpenBuyGold_Title");
-		Button("TellFriendButton", title, "Tell a friend", menu, "TellFriendClicked");
+		B.Button("CarSelectButton", title, "Play", menu, "OpenCarSelect");
+		B.Button("ItemStoreButton", title, "Items", menu, "OpenItemStore");
+		B.Button("SlotMachineButton", title, "Daily Spin", menu, "OpenSlotMachine");
+		B.Button("BuyGoldButton", title, "Buy Gold", menu, "OpenBuyGold_Title");
+		B.Button("TellFriendButton", title, "Tell a friend", menu, "TellFriendClicked");
 		OnlineScene.AddToMenu(gui, title, menu);
 
 		BuildCarSelect(menu);
@@ -81,7 +81,7 @@ public static class MenuScene
 		GameObject appKeyIcon = B.Obj("AppKeyIcon", item.transform, new Vector3(0, 6.45f, -40f));
 		GameContent.Look(lockIcon);
 		GameContent.Look(appKeyIcon);
-		Anim(rotator, "CarSelected", 0.5f, "Restore", 0f);
+		B.Anim(rotator, "CarSelected", 0.5f, "Restore", 0f);
 		B.Add<RestoreRotation>(rotator);
 		B.Add<UIListItem>(item);
 		CarSelectCarController itemController = B.Add<CarSelectCarController>(item);
@@ -113,9 +113,9 @@ public static class MenuScene
 		stats.weaponText = Text("WeaponName", statsObj.transform, "");
 		Text("ProgressLabel", statsObj.transform, "Missions:");
 		stats.progressText = Text("CarProgress", statsObj.transform, "");
-		stats.selectButton = Button("SelectCarButton", panel, "Select", menu, "ClickSelectCarButton");
-		Button("EngineStoreButton", panel, "Engines", menu, "OpenEngineStore");
-		Button("WeaponStoreButton", panel, "Weapons", menu, "OpenWeaponStore");
+		stats.selectButton = B.Button("SelectCarButton", panel, "Select", menu, "ClickSelectCarButton");
+		B.Button("EngineStoreButton", panel, "Engines", menu, "OpenEngineStore");
+		B.Button("WeaponStoreButton", panel, "Weapons", menu, "OpenWeaponStore");
 		picker.carStatScreen = stats;
 		menu.carStatsPanel = stats;
 
@@ -125,7 +125,7 @@ public static class MenuScene
 		SpriteText unlockText = Text("UnlockText", unlockRoot.transform, "Unlock for");
 		SpriteText price = Text("CarPrice", unlockRoot.transform, "");
 		Icon("CarPriceGoldIcon", unlockRoot.transform, price);
-		picker.unlockButton = Button("UnlockCarButton", locked.transform, "Unlock", menu, "ClickUnlockCarButton");
+		picker.unlockButton = B.Button("UnlockCarButton", locked.transform, "Unlock", menu, "ClickUnlockCarButton");
 		picker.carLockedPanel = B.Add<UIPanel>(locked);
 		picker.carPriceText = stats.carPriceText = price;
 		picker.unlockTextRoot = stats.unlockTextRoot = unlockRoot;
@@ -137,15 +137,15 @@ public static class MenuScene
 		GameObject appKeyRoot = B.Obj("AppKeyUnlockTextRoot", locked.transform);
 		Text("AppKeyHint", appKeyRoot.transform, "or free with AppKey");
 		Text("AppKeyText", appKeyLocked.transform, "Unlock with AppKey");
-		Button("AppKeyUnlockButton", appKeyLocked.transform, "Get AppKey", menu, "ClickUnlockCarButton");
+		B.Button("AppKeyUnlockButton", appKeyLocked.transform, "Get AppKey", menu, "ClickUnlockCarButton");
 		picker.appKeyLockedPanel = B.Add<UIPanel>(appKeyLocked);
 		picker.appKeyUnlockTextRoot = stats.appKeyUnlockTextRoot = appKeyRoot;
 		appKeyLocked.SetActive(false);
 
 		// The unlock popup: its open clip shows the buttons (and the message under OK), its dismiss clip hides them.
 		GameObject popupObj = Popup("UnlockCarPopup");
-		UIButton ok = Button("UnlockOkButton", popupObj.transform, "Unlock", null, "Unlock");
-		UIButton cancel = Button("UnlockCancelButton", popupObj.transform, "Cancel", null, "CancelButtonPressed");
+		UIButton ok = B.Button("UnlockOkButton", popupObj.transform, "Unlock", null, "Unlock");
+		UIButton cancel = B.Button("UnlockCancelButton", popupObj.transform, "Cancel", null, "CancelButtonPressed");
 		UnlockCarController unlock = B.Add<UnlockCarController>(popupObj);
 		unlock.messageText = Text("UnlockMessage", ok.transform, "");
 		unlock.priceText = Text("UnlockPrice", ok.transform, "");
@@ -159,8 +159,8 @@ public static class MenuScene
 	static BuyItemPopupController BuildNeedGoldPopup(MenuController menu)
 	{
 		GameObject popupObj = Popup("NeedGoldPopup");
-		UIButton ok = Button("NeedGoldOkButton", popupObj.transform, "Buy Gold", null, "OkButtonPressed");
-		UIButton cancel = Button("NeedGoldCancelButton", popupObj.transform, "Cancel", null, "CancelButtonPressed");
+		UIButton ok = B.Button("NeedGoldOkButton", popupObj.transform, "Buy Gold", null, "OkButtonPressed");
+		UIButton cancel = B.Button("NeedGoldCancelButton", popupObj.transform, "Cancel", null, "CancelButtonPressed");
 		BuyItemPopupController popup = B.Add<BuyItemPopupController>(popupObj);
 		popup.messageText = Text("NeedGoldMessage", ok.transform, "You need more gold:");
 		popup.priceText = Text("NeedGoldPrice", ok.transform, "");
@@ -181,8 +181,8 @@ public static class MenuScene
 		ok.scriptWithMethodToInvoke = cancel.scriptWithMethodToInvoke = popup;
 		ok.gameObject.SetActive(false);
 		cancel.gameObject.SetActive(false);
-		Anim(popup.gameObject, "OpenPopup", 0.3f, "ShowAllButtons", 0f);
-		Anim(popup.gameObject, "DismissPopup", 0.3f, "HideAllButtons", 0.3f);
+		B.Anim(popup.gameObject, "OpenPopup", 0.3f, "ShowAllButtons", 0f);
+		B.Anim(popup.gameObject, "DismissPopup", 0.3f, "HideAllButtons", 0.3f);
 		popup.guiCameraName = "GUICamera";
 		popup.okButton = ok;
 		popup.cancelButton = cancel;
@@ -206,7 +206,7 @@ public static class MenuScene
 	static GameObject MissionRow(string name, bool large)
 	{
 		GameObject row = EngineHost.Prefab(name);
-		UIButton button = Button("MissionButton", row.transform, "", null, "");
+		UIButton button = B.Button("MissionButton", row.transform, "", null, "");
 		SpriteText title = Text("MissionTitle", row.transform, "");
 		GameObject lockIcon = B.Obj("LockIcon", row.transform);
 		GameObject checkIcon = B.Obj("CheckIcon", row.transform, new Vector3(500f, 0, 0));
@@ -248,7 +248,7 @@ public static class MenuScene
 		PowerupScroller scroller = B.Add<PowerupScroller>(list.gameObject);
 		scroller.powerupItemPrefab = row;
 		scroller.menuController = menu;
-		Button("ItemStoreBuyGoldButton", panel, "Buy Gold", menu, "OpenBuyGold_ItemStore");
+		B.Button("ItemStoreBuyGoldButton", panel, "Buy Gold", menu, "OpenBuyGold_ItemStore");
 	}
 
 	/// <summary>An upgrade store: the picker's list, its row prefab (radio group per store) and the need-gold popup.</summary>
@@ -258,7 +258,7 @@ public static class MenuScene
 		GameObject row = EngineHost.Prefab(kind + "Item");
 		GameObject icon = B.Obj("Icon", row.transform, new Vector3(-25f, 0, 0));
 		SpriteText title = Text(kind + "Title", row.transform, "");
-		UIButton button = Button(kind + "UpgradeButton", row.transform, "", null, "");
+		UIButton button = B.Button(kind + "UpgradeButton", row.transform, "", null, "");
 		UIRadioBtn background = B.Obj<UIRadioBtn>(kind + "Select", row.transform);
 		background.radioGroup = group;
 		background.useParentForGrouping = false;
@@ -290,14 +290,14 @@ public static class MenuScene
 	{
 		Transform panel = Panel("SlotMachine", "SlotMachinePanel");
 		GameObject machineObj = B.Obj("SlotMachine", guiCamera.transform, new Vector3(0, 0, 50f));
-		Anim(machineObj, "SlotMachineRespin", 0.5f, "PlayClunkSound", 0.4f);
-		Anim(machineObj, "SlotMachineDeactivate", 0.5f, "PlayClunkSound", 0.4f);
-		Anim(machineObj, "SlotMachineAddUp", 1f, "StartFlyingGold", 0.5f);
+		B.Anim(machineObj, "SlotMachineRespin", 0.5f, "PlayClunkSound", 0.4f);
+		B.Anim(machineObj, "SlotMachineDeactivate", 0.5f, "PlayClunkSound", 0.4f);
+		B.Anim(machineObj, "SlotMachineAddUp", 1f, "StartFlyingGold", 0.5f);
 		SlotMachineController machine = B.Add<SlotMachineController>(machineObj);
 
 		GameObject item = EngineHost.Prefab("SlotItem");
 		SpriteText itemGold = Text("SlotItemGold", item.transform, "");
-		Anim(item, "SlotItemWin", 0.5f);
+		B.Anim(item, "SlotItemWin", 0.5f);
 		SlotMachineItemController itemController = B.Add<SlotMachineItemController>(item);
 		itemController.mean = 25;
 		itemController.deviation = 10;
@@ -307,7 +307,7 @@ public static class MenuScene
 		GameObject flying = EngineHost.Prefab("FlyingGold");
 		GameContent.Look(flying);
 		B.Add<CommonMessageReceivers>(flying);
-		Anim(flying, "GoldFly", 0.5f, "Destroy", 0.5f).playAutomatically = true;
+		B.Anim(flying, "GoldFly", 0.5f, "Destroy", 0.5f).playAutomatically = true;
 
 		UIScrollList reel = B.Obj<UIScrollList>("SlotReel", panel);
 		reel.viewableArea = new Vector2(20f, 30f);
@@ -315,15 +315,15 @@ public static class MenuScene
 		// The spin button's hide clip slides it away (played backwards it comes back); no curves are sampled here, so
 		// the clip's ends show and hide the button through the holder's ShowOkButton/HideOkButton.
 		GameObject spinRoot = B.Obj("SpinButtonRoot", panel);
-		UIButton spin = Button("SpinButton", spinRoot.transform, "Spin", machine, "Spin");
-		Anim(spinRoot, "SlotMachineSpinHide", 0.3f, "ShowOkButton", 0f);
+		UIButton spin = B.Button("SpinButton", spinRoot.transform, "Spin", machine, "Spin");
+		B.Anim(spinRoot, "SlotMachineSpinHide", 0.3f, "ShowOkButton", 0f);
 		spinRoot.GetComponent<Animation>().clip.AddEvent(new AnimationEvent { functionName = "HideOkButton", time = 0.3f });
 		Popup1ButtonController spinHolder = B.Add<Popup1ButtonController>(spinRoot);
 		spinHolder.okButton = spin;
 		machine.goldScroller = reel;
 		machine.spinButton = spinRoot;
-		machine.respinButton = Button("RespinButton", panel, "Spin again (AppKey)", machine, "AppKeySpinAgainMain").gameObject;
-		machine.respinButton2 = Button("RespinButton2", panel, "Spin again (AppKey)", machine, "AppKeySpinAgain").gameObject;
+		machine.respinButton = B.Button("RespinButton", panel, "Spin again (AppKey)", machine, "AppKeySpinAgainMain").gameObject;
+		machine.respinButton2 = B.Button("RespinButton2", panel, "Spin again (AppKey)", machine, "AppKeySpinAgain").gameObject;
 		machine.goldItemPrefab = item;
 		Text("MultiplierLabel", panel, "Day bonus");
 		machine.multiplierText = Text("SlotMultiplier", panel, "");
@@ -345,7 +345,7 @@ public static class MenuScene
 		for (int i = 0; i < gold.Length; i++)
 		{
 			string name = "GoldPack" + (i + 1);
-			UIButton button = Button(name, panel, "", null, "");
+			UIButton button = B.Button(name, panel, "", null, "");
 			button.transform.localPosition = new Vector3(-30f + 20f * i, 0, 0);
 			BuyGoldButtonController pack = B.Add<BuyGoldButtonController>(button.gameObject);
 			pack.goldAmount = gold[i];
@@ -376,7 +376,7 @@ public static class MenuScene
 		loading.instructionText = Text("LoadingInstructions", panel, "");
 		loading.playGameDelegate = menu.gameObject;
 		loading.playGameMethod = "PlayGame";
-		Anim(panel.gameObject, "LoadingScreenDismiss", 0.5f);
+		B.Anim(panel.gameObject, "LoadingScreenDismiss", 0.5f);
 		powerupPanel.SetActive(false);
 		playPanel.SetActive(false);
 		menu.loadingScreen = loading;
@@ -398,15 +398,6 @@ public static class MenuScene
 		sprite.Text = text;
 		sprite.characterSize = 3f;
 		return sprite;
-	}
-
-	static UIButton Button(string name, Transform parent, string text, MonoBehaviour script, string method)
-	{
-		UIButton button = B.Obj<UIButton>(name, parent);
-		if (text.Length > 0) button.Text = text;
-		button.scriptWithMethodToInvoke = script;
-		button.methodToInvoke = method;
-		return button;
 	}
 
 	/// <summary>A gold coin icon kept at the left edge of a text, vertically centred.</summary>
@@ -431,23 +422,11 @@ public static class MenuScene
 		{
 			chevrons[i] = B.Obj(label + "Chevron" + (i + 1), stat.transform, new Vector3(10f + 3f * i, 0, 0));
 			GameContent.Look(chevrons[i]);
-			Anim(chevrons[i], "ChevronDismiss", 0.25f);
+			B.Anim(chevrons[i], "ChevronDismiss", 0.25f);
 		}
 		CarStatChevronController controller = B.Add<CarStatChevronController>(stat);
 		controller.chevrons = chevrons;
 		controller.dismissAnimationName = "ChevronDismiss";
 		return controller;
-	}
-
-	/// <summary>Adds a clip (with at most one event) to the object's Animation; the first clip is its default.</summary>
-	static Animation Anim(GameObject go, string clipName, float length, string eventName = null, float eventTime = 0f)
-	{
-		Animation animation = go.GetComponent<Animation>() ?? B.Add<Animation>(go);
-		AnimationClip clip = new AnimationClip(clipName, length);
-		if (eventName != null) clip.AddEvent(new AnimationEvent { functionName = eventName, time = eventTime });
-		animation.AddClip(clip, clipName);
-		if (animation.clip == null) animation.clip = clip;
-		animation.playAutomatically = false;
-		return animation;
 	}
 }

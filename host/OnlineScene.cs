@@ -41,8 +41,8 @@ public static class OnlineScene
 		announcement.adManager = ads;
 		GameObject panel = B.Obj("AnnouncementPanel", gui, new Vector3(0, -30f, 25f));
 		announcement.adPanel = B.Add<UIPanel>(panel);
-		Button("AnnouncementOkButton", panel.transform, "Check it out", announcement, "ConfirmButton");
-		Button("AnnouncementCloseButton", panel.transform, "Close", announcement, "CancelButton");
+		B.Button("AnnouncementOkButton", panel.transform, "Check it out", announcement, "ConfirmButton");
+		B.Button("AnnouncementCloseButton", panel.transform, "Close", announcement, "CancelButton");
 		panel.SetActive(false);
 
 		// The high-score window (OnGUI); while it is open the title and the menu's keys rest, so escape closes it.
@@ -50,11 +50,11 @@ public static class OnlineScene
 		GameAnywhereGUI window = B.Obj<GameAnywhereGUI>("GameAnywhereGUI");
 		window.gameDisplayName = "Battle Bikes: Ride or Die";
 		window.DeactivateWhileAnnouncing = new[] { title.gameObject, menu.gameObject };
-		Button("HighScoresButton", title, "High Scores", window, "OpenHighScores");
+		B.Button("HighScoresButton", title, "High Scores", window, "OpenHighScores");
 
 		// The leaderboard screen: its button starts ChangeLeaderboard (a message to a coroutine starts it, as in the engine).
 		LeaderboardController leaderboard = BuildLeaderboard(gui);
-		Button("LeaderboardButton", title, "Leaderboard", leaderboard, "ChangeLeaderboard");
+		B.Button("LeaderboardButton", title, "Leaderboard", leaderboard, "ChangeLeaderboard");
 	}
 
 	/// <summary>
@@ -73,7 +73,7 @@ public static class OnlineScene
 		dismiss.AddEvent(new AnimationEvent { functionName = "HideOkButton", time = 0.3f });
 		clips.AddClip(dismiss, "LeaderboardDismiss");
 		Popup1ButtonController holder = B.Add<Popup1ButtonController>(screen);
-		UIButton back = Button("LeaderboardBackButton", screen.transform, "Back", holder, "HideOkButton");
+		UIButton back = B.Button("LeaderboardBackButton", screen.transform, "Back", holder, "HideOkButton");
 		holder.okButton = back;
 		Transform content = back.transform;
 
@@ -103,7 +103,7 @@ public static class OnlineScene
 		LeaderboardScoreItemController item = own ? B.Add<LeaderboardOwnScoreItemController>(row) : B.Add<LeaderboardScoreItemController>(row);
 		item.nameText = Text("ScoreName", row.transform, "");
 		item.scoreText = Text("ScoreValue", row.transform, "");
-		if (own) ((LeaderboardOwnScoreItemController)item).editButton = Button("EditNameButton", row.transform, "Edit name", null, "");
+		if (own) ((LeaderboardOwnScoreItemController)item).editButton = B.Button("EditNameButton", row.transform, "Edit name", null, "");
 		return row;
 	}
 
@@ -113,8 +113,8 @@ public static class OnlineScene
 		GameObject popupObj = B.Obj("NameChangePopup", gui, new Vector3(1000f, 1000f, 1000f));
 		B.Add<AudioSource>(popupObj).playOnAwake = false;
 		PopupTextEntryController popup = B.Add<PopupTextEntryController>(popupObj);
-		UIButton ok = Button("NameChangeOkButton", popupObj.transform, "OK", popup, "OkButtonPressed");
-		UIButton cancel = Button("NameChangeCancelButton", popupObj.transform, "Cancel", popup, "CancelButtonPressed");
+		UIButton ok = B.Button("NameChangeOkButton", popupObj.transform, "OK", popup, "OkButtonPressed");
+		UIButton cancel = B.Button("NameChangeCancelButton", popupObj.transform, "Cancel", popup, "CancelButtonPressed");
 		popup.messageText = Text("NameChangeMessage", ok.transform, "");
 		popup.textBox = B.Obj<UITextField>("NameChangeText", ok.transform);
 		ok.gameObject.SetActive(false);
@@ -145,15 +145,6 @@ public static class OnlineScene
 		tweet.messageText.transform.parent = tweet.okButton.transform;
 		tweet.textBox.transform.parent = tweet.okButton.transform;
 		tweet.charsLeftText.transform.parent = tweet.okButton.transform;
-	}
-
-	static UIButton Button(string name, Transform parent, string text, MonoBehaviour script, string method)
-	{
-		UIButton button = B.Obj<UIButton>(name, parent);
-		button.Text = text;
-		button.scriptWithMethodToInvoke = script;
-		button.methodToInvoke = method;
-		return button;
 	}
 
 	static UIRadioBtn Radio(string name, Transform parent, string text)
