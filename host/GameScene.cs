@@ -293,7 +293,7 @@ public static class GameScene
 		// The loading screen: progress, the powerups to take along, and Play once everything has loaded.
 		GameObject loading = B.Obj("LoadingScreen", guiCamera.transform, new Vector3(0, 0, 50f));
 		UIProgressBar loadingBar = Bar(B.Obj("LoadingBar", loading.transform, new Vector3(0, -30f, 0)), 60f);
-		SpriteText loadingTitle = Text("LoadingTitle", loading.transform, "Ride or Die");
+		SpriteText loadingTitle = Text("LoadingTitle", loading.transform, TBUtilities.productName);
 		SpriteText instructions = Text("MissionInstructions", loading.transform, "");
 		GameObject powerupPanel = B.Obj("PowerupPanel", loading.transform);
 		GameObject powerupList = B.Obj("PowerupList", powerupPanel.transform);

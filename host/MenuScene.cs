@@ -43,7 +43,7 @@ public static class MenuScene
 
 		// Title.
 		Transform title = Panel("Title", "TitlePanel");
-		Text("GameTitle", title, "Ride or Die");
+		Text("GameTitle", title, TBUtilities.productName);
 		B.Button("CarSelectButton", title, "Play", menu, "OpenCarSelect");
 		B.Button("ItemStoreButton", title, "Items", menu, "OpenItemStore");
 		B.Button("SlotMachineButton", title, "Daily Spin", menu, "OpenSlotMachine");
@@ -350,7 +350,7 @@ public static class MenuScene
 			BuyGoldButtonController pack = B.Add<BuyGoldButtonController>(button.gameObject);
 			pack.goldAmount = gold[i];
 			pack.defaultPriceUSD = prices[i];
-			pack.productIdentifierAndroid = "com.rideordie.gold" + (i + 1);
+			pack.productIdentifierAndroid = "gold.pack" + (i + 1);
 			pack.goldAmountText = Text(name + "Amount", button.transform, "");
 			pack.goldAmountText.characterSize = 10f;
 			pack.priceText = Text(name + "Price", button.transform, "");

@@ -48,7 +48,7 @@ public static class OnlineScene
 		// The high-score window (OnGUI); while it is open the title and the menu's keys rest, so escape closes it.
 		// onMainMenu stays off: the MenuController already quits on escape at the title and goes back elsewhere.
 		GameAnywhereGUI window = B.Obj<GameAnywhereGUI>("GameAnywhereGUI");
-		window.gameDisplayName = "Battle Bikes: Ride or Die";
+		window.gameDisplayName = TBUtilities.productName;
 		window.DeactivateWhileAnnouncing = new[] { title.gameObject, menu.gameObject };
 		B.Button("HighScoresButton", title, "High Scores", window, "OpenHighScores");
 

@@ -5,8 +5,8 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Starts the game at its splash scene and plays it from typed commands, one a line (see README).
-/// Settings: RIDEORDIE_DATA (data folder), RIDEORDIE_WEB (web address; unset: the studio API stand-in
-/// is started on 127.0.0.1 at RIDEORDIE_PORT, or a free port).
+/// Settings: GAME_DATA (data folder), GAME_WEB (web address; unset: the studio API stand-in
+/// is started on 127.0.0.1 at GAME_PORT, or a free port).
 /// </summary>
 public static class Program
 {
@@ -15,7 +15,7 @@ public static class Program
 		if (string.IsNullOrEmpty(EngineHost.WebAddress))
 		{
 			int port;
-			int.TryParse(Environment.GetEnvironmentVariable("RIDEORDIE_PORT"), out port);
+			int.TryParse(Environment.GetEnvironmentVariable("GAME_PORT"), out port);
 			EngineHost.WebAddress = StudioServer.Start(port);
 		}
 		Scenes.Start();

@@ -28,7 +28,7 @@ public static class Scenes
 		GameObject splash = B.Obj("SplashScreen");
 		B.Add<SplashScreenController>(splash);
 		GameAnywhereInitializer init = B.Add<GameAnywhereInitializer>(splash);
-		init.applicationName = "RideOrDie";
+		init.applicationName = TBUtilities.productName;
 		init.appID = 1;
 		init.apiKey = "local";
 		init.version = 1;

@@ -114,7 +114,7 @@ public class OnlineTests
 		int emails = EtceteraAndroid.emails.Count;
 		Menu("tap TellFriendButton");
 		Assert.Equal(emails + 1, EtceteraAndroid.emails.Count);
-		Assert.Contains("Battle Bikes", EtceteraAndroid.emails.Last());
+		Assert.Contains("motorcycle game", EtceteraAndroid.emails.Last());
 	}
 
 	[Fact]
@@ -242,7 +242,7 @@ public class OnlineTests
 	public void Job23_TheWindowListsTheBoardsAndRowsAndSetsAName()
 	{
 		string screen = Menu("tap HighScoresButton\nwait 0.5");
-		Assert.Contains("gui: Battle Bikes: Ride or Die", screen);
+		Assert.Contains("gui: " + TBUtilities.productName, screen);
 		Assert.Contains("gui: Kills", screen);
 		Assert.Contains("gui: 1. Ace", screen);
 		Assert.Contains("gui: 12,500 coins", screen);

@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public static class TestHost
 {
-	public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "rideordie-tests-" + Guid.NewGuid().ToString("N"));
+	public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
 	static TestHost()
 	{

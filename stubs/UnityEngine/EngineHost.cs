@@ -11,8 +11,8 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		public static string DataPath = Env("RIDEORDIE_DATA") ?? Path.Combine(Directory.GetCurrentDirectory(), "savedata");
-		public static string WebAddress = Env("RIDEORDIE_WEB");
+		public static string DataPath = Env("GAME_DATA") ?? Path.Combine(Directory.GetCurrentDirectory(), "savedata");
+		public static string WebAddress = Env("GAME_WEB");
 		public static TextWriter Out = Console.Out;
 		public static float FixedStep = 1f / 30f;
 		public static string CurrentSceneName;
