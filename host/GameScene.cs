@@ -397,6 +397,8 @@ public static class GameScene
 		tweet.textBox = tweetText;
 		tweet.charsLeftText = charsLeft;
 		tweet.playOpenSound = false;
+		tweet.okDelegate = tweetObj;
+		tweet.okMethodToCall = "ConfirmSend";
 		tweetOk.scriptWithMethodToInvoke = tweet;
 		tweetCancel.scriptWithMethodToInvoke = tweet;
 		OnlineScene.AddToGame(gameOver, tweet);

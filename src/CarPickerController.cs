@@ -280,8 +280,6 @@ public class CarPickerController : MonoBehaviour
 		{
 			carStatScreen.SetCar(selectedCarStats);
 		}
-		// The app key check can answer before the carousel has picked a bike.
-		if (selectedCarStats == null) return;
 		CheckCarUnlockStatus();
 	}
 	

@@ -18,9 +18,9 @@ public sealed class GameAnywhere : MonoBehaviour
 
 	private static int api = 1;
 
-	private static string leaderboardListURL = "http://www.soldetia.com/GameAnywhere/api/GA_GetLeaderboards.php?apiKey={0}&appID={1}&platformID={2}&version={3}&api={4}";
-	private static string scoresURL = "http://www.soldetia.com/GameAnywhere/api/GA_GetScores.php?apiKey={0}&appID={1}&platformID={2}&version={3}&api={4}&leaderboardID={5}&deviceID={6}&mode={7}";
-	private static string setNameURL = "http://www.soldetia.com/GameAnywhere/api/GA_SetAnonymousName.php?apiKey={0}&appID={1}&platformID={2}&version={3}&api={4}&deviceID={5}&name={6}";
+	private static string leaderboardListURL = "http://api.adserver.example/GameAnywhere/api/GA_GetLeaderboards.php?apiKey={0}&appID={1}&platformID={2}&version={3}&api={4}";
+	private static string scoresURL = "http://api.adserver.example/GameAnywhere/api/GA_GetScores.php?apiKey={0}&appID={1}&platformID={2}&version={3}&api={4}&leaderboardID={5}&deviceID={6}&mode={7}";
+	private static string setNameURL = "http://api.adserver.example/GameAnywhere/api/GA_SetAnonymousName.php?apiKey={0}&appID={1}&platformID={2}&version={3}&api={4}&deviceID={5}&name={6}";
 
 	private static string connectionError = "Could not contact server, check internet connection.";
 

@@ -2,23 +2,19 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One named menu screen: an EZGUI panel (BringIn shows it, Dismiss hides it), or else a plain
-/// object switched on and off.
+/// One named menu screen: an EZGUI panel that BringIn shows and Dismiss hides.
 /// </summary>
 [System.Serializable]
 public class PanelState {
 	public string name;
 	public UIPanel panel;
-	public GameObject panelObject;
 	
 	public void Show() {
-		if (panel) panel.BringIn();
-		else if (panelObject) panelObject.SetActive(true);
+		panel.BringIn();
 	}
 	
 	public void Hide() {
-		if (panel) panel.Dismiss();
-		else if (panelObject) panelObject.SetActive(false);
+		panel.Dismiss();
 	}
 }
 

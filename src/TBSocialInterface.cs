@@ -8,24 +8,16 @@ using System.Collections.Generic;
 public static class TBSocialInterface
 {
 	/// <summary>
-	/// The picture the last tweet was opened with; the tweet itself carries only the text.
+	/// Opens the tweet popup with the text; its OK (ConfirmSend) posts the edited text. The tweet
+	/// carries only the text, not the image.
 	/// </summary>
-	public static string tweetImage;
-
 	public static void PostToTwitter(string text, string image)
 	{
-		tweetImage = image;
 		PopupTwitterController popup = PopupTwitterController.instance;
 		if (popup == null)
 		{
 			Debug.LogWarning("TBSocialInterface: no tweet popup to open.");
 			return;
-		}
-		// The popup's OK hands the edited text to ConfirmSend, which calls ConfirmTwitterPost.
-		if (!popup.okDelegate)
-		{
-			popup.okDelegate = popup.gameObject;
-			popup.okMethodToCall = "ConfirmSend";
 		}
 		PopupTwitterController.StaticOpen(text);
 		// Setting the text from code fires no value-changed delegate, so the count is shown here.

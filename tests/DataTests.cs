@@ -69,17 +69,18 @@ public class DataTests
 	[Fact]
 	public void ALibraryNotYetLoadedRefusesWritesAndSavesNothing()
 	{
-		EngineHost.DataPath = TestHost.DataFolder;
-		string name = "Riders" + Guid.NewGuid().ToString("N");
-		var library = new DataLibrary<RiderV2>(name, 2, true);
-		library["ann"] = new RiderV2 { gold = 5 };
+		string name = OldFile();
+		var library = new DataLibrary<RiderV0>(name, 0, true);
+		library["bo"] = new RiderV0 { cash = 5 };
 		library.Save();
-		Assert.False(library.ContainsKey("ann"));
+		Assert.False(library.ContainsKey("bo"));
 
-		var reread = new DataLibrary<RiderV2>(name, 2);
+		// The file on disk is as it was: Save before Load did not write the empty library over it.
+		var reread = new DataLibrary<RiderV0>(name, 0);
 		Assert.True(reread.Load());
-		Assert.Empty(reread);
-		reread["ann"] = new RiderV2 { gold = 5 };
-		Assert.Equal(5, reread["ann"].gold);
+		Assert.Equal(new[] { "ann" }, reread.Keys);
+		Assert.Equal(250, reread["ann"].cash);
+		reread["bo"] = new RiderV0 { cash = 5 };
+		Assert.Equal(5, reread["bo"].cash);
 	}
 }

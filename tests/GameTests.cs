@@ -99,7 +99,8 @@ public class GameTests
 		TestHost.Play("tap BoostButton\nwait 2");
 		Assert.Equal(charges - 1, player.BoostCount);
 		Assert.True(player.isBoosting);
-		Assert.True(player.currentSpeed > cruise);
+		// Without the boost the speed stays within a frame's acceleration of cruise; the boost adds more than a second's.
+		Assert.True(player.currentSpeed > cruise + player.forwardAcceleration);
 		player.ApplyDamage();
 		Assert.Equal(health, player.Health);
 	}
@@ -295,7 +296,9 @@ public class GameTests
 	{
 		Begin(1);
 		Time.timeScale = 0.5f;
-		TestHost.Play("focus off\nwait 1\nfocus on\nkey P\nwait 1");
+		Assert.Contains("text PauseText: Paused", TestHost.Play("focus off\nwait 1"));
+		Assert.Equal(0.005f, Time.timeScale);
+		TestHost.Play("focus on\nkey P\nwait 1");
 		Assert.Equal(0.005f, Time.timeScale);
 		TestHost.Play("tap PauseOkButton\nwait 0.5");
 		Assert.Equal(0.5f, Time.timeScale);

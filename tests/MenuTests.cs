@@ -70,23 +70,26 @@ public class MenuTests
 	[Fact]
 	public void Job3_GoldIsGroupedWithItsIconAtTheText()
 	{
-		string shown = Open(1250, "");
-		Assert.Contains("text PlayerGold: 1,250", shown);
+		Assert.Contains("text PlayerGold: 1,050", Open(1050, ""));
+		// A purchase shortens the text; the icon moves to its new left edge.
+		Assert.Contains("text PlayerGold: 950", TestHost.Play("tap ItemStoreButton\nwait 0.5\ntap StoreItem(Clone)\nwait 0.5"));
 		SpriteText gold = GameObject.Find("PlayerGold").GetComponent<SpriteText>();
 		Assert.Equal(gold.TopLeft.x, GameObject.Find("PlayerGoldIcon").transform.localPosition.x, 3);
 		Assert.Contains("text PlayerGold: 0", Open(0, ""));
 	}
 
 	[Fact]
-	public void Job4_CarouselShowsTheChosenBikeAndALockedOnesPrice()
+	public void Job4_CarouselShowsTheChosenBikesProgressAndALockedOnesPrice()
 	{
 		DriveOrDie.SetCarUnlocked(2, false);
-		string shown = Open(100, "tap CarSelectButton\nwait 0.5");
+		Open(100, "");
+		DriveOrDie.bikeInfoStore["1"].maxMissionBeaten = 2;
+		string shown = TestHost.Play("tap CarSelectButton\nwait 0.5");
 		Assert.Equal(3, Picker.carScroller.Count);
 		Assert.Contains("text CarName: - Honda -", shown);
 		Assert.Contains("text EngineName: Stock", shown);
 		Assert.Contains("text WeaponName: Bare Fists", shown);
-		Assert.Contains("text CarProgress: 0%", shown);
+		Assert.Contains("text CarProgress: 50%", shown);
 		Assert.DoesNotContain("UnlockCarButton", shown);
 		Assert.Equal(2, GameObject.Find("SpeedStat").GetComponent<CarStatChevronController>().value);
 
@@ -104,14 +107,6 @@ public class MenuTests
 		TestHost.Play("tap UnlockCarButton\nwait 0.5");
 		Assert.Equal("BuyGold", Panels.currentMenu);
 		Assert.False(DriveOrDie.GetCarUnlocked(2));
-	}
-
-	[Fact]
-	public void Job4_ProgressIsTheShareOfMissionsTheBikeBeat()
-	{
-		Open(0, "");
-		DriveOrDie.bikeInfoStore["1"].maxMissionBeaten = 2;
-		Assert.Contains("text CarProgress: 50%", TestHost.Play("tap CarSelectButton\nwait 0.5"));
 	}
 
 	[Fact]

@@ -69,6 +69,7 @@ public class OnlineTests
 	public void Job1_TheStartAppEventReachesTheServerWithTheIdItHandedOut()
 	{
 		PlayerPrefs.DeleteKey("TrackAnywhere_UniqueID");
+		GameAnywhereVersion.appID = 0;
 		int count = EventCount;
 		TestHost.Load(0);
 		TestHost.Play("wait 2");

@@ -4,14 +4,13 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void StartLoadsTheMenuSceneAndTheTitleShowsGold()
+	public void TheSplashLoadsTheMenuSceneAndItsTitleScreenShows()
 	{
-		DriveOrDie.PlayerMoney = 1250;
 		TestHost.Load(0);
 		Assert.Equal("Splash", EngineHost.CurrentSceneName);
 		string screen = TestHost.Play("wait 2");
 		Assert.Equal("RideOrDie_Menu", EngineHost.CurrentSceneName);
-		Assert.Contains(": 1,250", screen);
+		Assert.Contains("text CarSelectButton Text: Play", screen);
 	}
 
 	[Fact]

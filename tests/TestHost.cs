@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +13,9 @@ using Xunit;
 public static class TestHost
 {
 	public static readonly string DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	/// <summary>Runs the static constructor as the test assembly loads, so a test that touches the server first finds it running.</summary>
+	[ModuleInitializer] internal static void Start() { RuntimeHelpers.RunClassConstructor(typeof(TestHost).TypeHandle); }
 
 	static TestHost()
 	{

@@ -6,12 +6,8 @@ using UnityEngine;
 
 public class SpriteText : MonoBehaviour
 {
-	public enum Anchor_Pos
-	{
-		Upper_Left, Upper_Center, Upper_Right,
-		Middle_Left, Middle_Center, Middle_Right,
-		Lower_Left, Lower_Center, Lower_Right
-	}
+	/// <summary>Row * 3 + column of the anchor's place (Corner reads it so).</summary>
+	public enum Anchor_Pos { Upper_Left = 0, Middle_Center = 4, Middle_Right = 5 }
 
 	public string text = "";
 	public float characterSize = 1;

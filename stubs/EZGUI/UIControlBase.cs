@@ -23,11 +23,7 @@ public abstract class UIControlBase : MonoBehaviour, IUIObject
 		set { TextObj.Text = value; }
 	}
 
-	public string text
-	{
-		get { return Text; }
-		set { Text = value; }
-	}
+	public string text { get { return Text; } }
 
 	public SpriteText TextObj
 	{

@@ -1,5 +1,5 @@
 // Stand-in for the app-key plug-in (AppKeyManager): app keys are supported, and every check answers
-// through the don't-allow event. No key, setting or environment variable changes that; only a
+// on the next frame, as the plug-in does, through the don't-allow event. No key, setting or environment variable changes that; only a
 // test's own call to AllowForTest makes the next answers allow.
 using System;
 using UnityEngine;
@@ -20,25 +20,30 @@ public static class AppKeyManager
 
 	public static void CheckAppKey()
 	{
-		Answer();
+		new GameObject("AppKeyAnswer").AddComponent<Answer>();
 	}
 
 	/// <summary>The wizard would guide the player to the app key for the named content; here it only answers.</summary>
 	public static void CheckAppKeyWithWizard(string contentName)
 	{
 		Debug.Log("AppKeyManager: wizard shown for '" + contentName + "'");
-		Answer();
+		CheckAppKey();
 	}
 
-	static void Answer()
+	/// <summary>Delivers one check's answer in its first Update, then goes.</summary>
+	class Answer : MonoBehaviour
 	{
-		if (allowedByTest)
+		void Update()
 		{
-			Debug.Log("AppKeyManager: allow");
-			if (appKeyAllowEvent != null) appKeyAllowEvent();
-			return;
+			Destroy(gameObject);
+			if (allowedByTest)
+			{
+				Debug.Log("AppKeyManager: allow");
+				if (appKeyAllowEvent != null) appKeyAllowEvent();
+				return;
+			}
+			Debug.Log("AppKeyManager: don't allow (" + DontAllowReasons.AppKeyNotInstalled + ")");
+			if (appKeyDontAllowEvent != null) appKeyDontAllowEvent(DontAllowReasons.AppKeyNotInstalled);
 		}
-		Debug.Log("AppKeyManager: don't allow (" + DontAllowReasons.AppKeyNotInstalled + ")");
-		if (appKeyDontAllowEvent != null) appKeyDontAllowEvent(DontAllowReasons.AppKeyNotInstalled);
 	}
 }

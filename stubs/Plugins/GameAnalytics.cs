@@ -10,8 +10,6 @@ public static class GA
 		public static readonly GA_Design Design = new GA_Design();
 	}
 
-	public static void Log(string message) { Debug.Log(message); }
-
 	public static void LogWarning(string message) { Debug.LogWarning(message); }
 }
 
@@ -28,20 +26,16 @@ public class GA_Design
 
 public static class GA_Submit
 {
-	public enum CategoryType { GA_User, GA_Event, GA_Log, GA_Purchase, GA_Error }
+	public enum CategoryType { GA_User, GA_Event }
 }
 
 public static class GA_ServerFieldTypes
 {
-	public enum FieldType { UserID, SessionID, Build, EventID, Value, Gender, Birth_year, Friend_Count }
+	public enum FieldType { EventID, Gender, Birth_year, Friend_Count }
 
 	public static readonly Dictionary<FieldType, string> Fields = new Dictionary<FieldType, string>
 	{
-		{ FieldType.UserID, "user_id" },
-		{ FieldType.SessionID, "session_id" },
-		{ FieldType.Build, "build" },
 		{ FieldType.EventID, "event_id" },
-		{ FieldType.Value, "value" },
 		{ FieldType.Gender, "gender" },
 		{ FieldType.Birth_year, "birth_year" },
 		{ FieldType.Friend_Count, "friend_count" },
@@ -55,15 +49,13 @@ public static class GA_Queue
 	{
 		public GA_Submit.CategoryType Type;
 		public Dictionary<string, object> Parameters;
-		public bool AddToStack;
-		public float AddTime;
 	}
 
 	public static readonly List<Item> Items = new List<Item>();
 
 	public static void AddItem(Dictionary<string, object> parameters, GA_Submit.CategoryType type, bool stack)
 	{
-		Items.Add(new Item { Type = type, Parameters = parameters, AddToStack = stack, AddTime = Time.realtimeSinceStartup });
+		Items.Add(new Item { Type = type, Parameters = parameters });
 		var parts = new List<string>();
 		foreach (var pair in parameters) parts.Add(pair.Key + "=" + pair.Value);
 		Debug.Log("GA: queued " + type + " event (" + string.Join(", ", parts) + ")");

@@ -1,16 +1,11 @@
 // Stand-in for the Android social plug-ins (FacebookAndroid, TwitterAndroid, EtceteraAndroid): a sign-in
 // stand-in where login() opens a session at once; a post, tweet or e-mail is logged with its text and
 // kept in a list (for the host and tests). No network service is called.
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class FacebookAndroid
 {
-	public static event Action sessionOpenedEvent;
-	public static event Action<string> postSucceededEvent;
-	public static event Action<string> postFailedEvent;
-
 	public static readonly List<string> posts = new List<string>();
 	static bool sessionOpen;
 
@@ -25,7 +20,6 @@ public static class FacebookAndroid
 	{
 		sessionOpen = true;
 		Debug.Log("Facebook: session opened");
-		if (sessionOpenedEvent != null) sessionOpenedEvent();
 	}
 
 	public static void logout()
@@ -43,21 +37,15 @@ public static class FacebookAndroid
 		if (!isSessionValid())
 		{
 			Debug.Log("Facebook: post failed, no session (" + text + ")");
-			if (postFailedEvent != null) postFailedEvent("no session");
 			return;
 		}
 		posts.Add(text);
 		Debug.Log("Facebook: posted (" + text + ")");
-		if (postSucceededEvent != null) postSucceededEvent(text);
 	}
 }
 
 public static class TwitterAndroid
 {
-	public static event Action<string> loginSucceededEvent;
-	public static event Action<string> postSucceededEvent;
-	public static event Action<string> postFailedEvent;
-
 	public static readonly List<string> tweets = new List<string>();
 	static bool loggedIn;
 	public const string userName = "player";
@@ -73,7 +61,6 @@ public static class TwitterAndroid
 	{
 		loggedIn = true;
 		Debug.Log("Twitter: logged in as " + userName);
-		if (loginSucceededEvent != null) loginSucceededEvent(userName);
 	}
 
 	public static void logout()
@@ -88,12 +75,10 @@ public static class TwitterAndroid
 		if (!isLoggedIn())
 		{
 			Debug.Log("Twitter: tweet failed, not logged in: " + status);
-			if (postFailedEvent != null) postFailedEvent("not logged in");
 			return;
 		}
 		tweets.Add(status);
 		Debug.Log("Twitter: tweeted: " + status);
-		if (postSucceededEvent != null) postSucceededEvent(status);
 	}
 }
 

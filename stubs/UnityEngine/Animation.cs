@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine's legacy Animation component (UnityEngine): Animation, AnimationState,
 // AnimationClip, AnimationEvent. States keep time/speed/weight/layer and play in EngineUpdate; no curves
 // are sampled, but clip events are sent with SendMessage when play passes their time.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	public class AnimationEvent
@@ -39,10 +38,8 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 		internal List<AnimationEvent> eventList = new List<AnimationEvent>();
 
-		public AnimationClip() { }
 		public AnimationClip(string name, float length = 1f) { this.name = name; this.length = length; }
 		public void AddEvent(AnimationEvent evt) { eventList.Add(evt); eventList.Sort((a, b) => a.time.CompareTo(b.time)); }
-		public AnimationEvent[] events { get { return eventList.ToArray(); } }
 	}
 
 	public class AnimationState
@@ -56,14 +53,9 @@ namespace UnityEngine
 		internal bool fresh;   // just started: events at the start time fire too
 
 		public float length { get { return clip.length; } }
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
 	}
 
-	public class Animation : Behaviour, IEnumerable
+	public class Animation : Behaviour
 	{
 		public AnimationClip clip;   // the default clip that Play() plays
 		public bool playAutomatically = true;
@@ -97,7 +89,6 @@ namespace UnityEngine
 		}
 
 		public AnimationClip GetClip(string name) { AnimationState s = Find(name); return s != null ? s.clip : null; }
-		public int GetClipCount() { return states.Count; }
 
 		public bool Play() { return Play(PlayMode.StopSameLayer); }
 		public bool Play(PlayMode mode)
@@ -121,11 +112,6 @@ namespace UnityEngine
 			Begin(this[animation], targetWeight);
 		}
 
-		public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer)
-		{
-			Play(animation, mode);
-		}
-
 		void Begin(AnimationState s, float weight)
 		{
 			if (!s.enabled) s.fresh = true;
@@ -135,14 +121,8 @@ namespace UnityEngine
 		}
 
 		static void StopState(AnimationState s) { s.enabled = false; s.time = 0f; }
-		public void Stop() { foreach (AnimationState s in states) StopState(s); }
-		public void Stop(string name) { AnimationState s = Find(name); if (s != null) StopState(s); }
-		public void Rewind(string name) { AnimationState s = Find(name); if (s != null) s.time = 0f; }
 
 		public bool isPlaying { get { foreach (AnimationState s in states) if (s.enabled) return true; return false; } }
-		public bool IsPlaying(string name) { AnimationState s = Find(name); return s != null && s.enabled; }
-
-		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 
 		internal override void EngineUpdate(float dt)
 		{

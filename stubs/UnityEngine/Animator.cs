@@ -9,25 +9,16 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int nameHash;
-		public float normalizedTime, length;
-		public bool loop;
-		internal string name;
-
-		/// Full name ("Base.Kick1") or the short name after the last dot ("Kick1").
-		public bool IsName(string n)
-		{
-			return Animator.StringToHash(n) == nameHash || (name != null && name.EndsWith("." + n));
-		}
+		public float normalizedTime;
 	}
 
 	public class Animator : Behaviour
 	{
-		class State { public string name; public int hash; public float length; public int boolHash; public bool timed; }
+		class State { public int hash; public float length; public int boolHash; public bool timed; }
 
 		List<State> states = new List<State>();
 		Dictionary<int, bool> bools = new Dictionary<int, bool>();
 		Dictionary<int, float> floats = new Dictionary<int, float>();
-		Dictionary<int, int> ints = new Dictionary<int, int>();
 		int current;
 		float time;
 		public float speed = 1f;
@@ -39,7 +30,7 @@ namespace UnityEngine
 		/// length the machine goes back to the default state (the first one added).
 		public void HostAddState(string name, float length, string boolParameter = null)
 		{
-			states.Add(new State { name = name, hash = StringToHash(name), length = length,
+			states.Add(new State { hash = StringToHash(name), length = length,
 				timed = boolParameter != null, boolHash = boolParameter != null ? StringToHash(boolParameter) : 0 });
 		}
 
@@ -49,17 +40,13 @@ namespace UnityEngine
 		public bool GetBool(int id) { bool v; return bools.TryGetValue(id, out v) && v; }
 		public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { floats[id] = value; }
-		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-		public float GetFloat(int id) { float v; floats.TryGetValue(id, out v); return v; }
-		public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-		public int GetInteger(string name) { int v; ints.TryGetValue(StringToHash(name), out v); return v; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			if (states.Count == 0) return new AnimatorStateInfo { normalizedTime = time };
 			State s = states[current];
 			float len = s.length > 0f ? s.length : 1f;
-			return new AnimatorStateInfo { nameHash = s.hash, name = s.name, length = s.length, loop = !s.timed, normalizedTime = time / len };
+			return new AnimatorStateInfo { nameHash = s.hash, normalizedTime = time / len };
 		}
 
 		internal override void EngineUpdate(float dt)

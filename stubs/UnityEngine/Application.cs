@@ -6,30 +6,17 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor,
-		IPhonePlayer, XBOX360, PS3, Android, NaCl, LinuxPlayer, FlashPlayer, WiiPlayer
+		OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer, WindowsEditor,
+		IPhonePlayer, XBOX360, PS3, Android, NaCl, FlashPlayer, WiiPlayer
 	}
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isWebPlayer { get { return false; } }
-		public static bool runInBackground;
-		public static int targetFrameRate = -1;
 		public static string persistentDataPath { get { Directory.CreateDirectory(EngineHost.DataPath); return EngineHost.DataPath; } }
 		public static string dataPath { get { return Path.Combine(System.AppContext.BaseDirectory, "Data"); } }
-		public static string temporaryCachePath { get { return persistentDataPath; } }
-
-		public static int loadedLevel { get { return EngineHost.CurrentSceneIndex; } }
-		public static string loadedLevelName { get { return EngineHost.CurrentSceneName; } }
-		public static int levelCount { get { return EngineHost.scenes.Count; } }
-		public static bool isLoadingLevel { get { return EngineHost.pendingLoad >= 0; } }
 
 		public static void LoadLevel(int index) { Queue(index); }
-		public static void LoadLevel(string name) { Queue(IndexOf(name)); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Queue(index); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Queue(IndexOf(name)); }
 
 		static int IndexOf(string name)

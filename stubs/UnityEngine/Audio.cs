@@ -8,31 +8,28 @@ namespace UnityEngine
 	{
 		public float length = 1f;   // host data, seconds
 
-		public AudioClip() { }
 		public AudioClip(string name, float length = 1f) { this.name = name; this.length = length; }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float pitch = 1f;
+		public bool loop, playOnAwake = true;
 		public float time;
 		public readonly List<AudioClip> oneShots = new List<AudioClip>();   // every PlayOneShot, in order
-		bool playing, paused;
+		bool playing;
 		int begunId;   // the instance that began (a clone starts anew)
 
 		public bool isPlaying { get { return playing; } }
 
 		public void Play()
 		{
-			if (!paused) time = 0f;
-			paused = false;
+			time = 0f;
 			playing = clip != null;
 			begunId = GetInstanceID();
 		}
-		public void Stop() { playing = paused = false; time = 0f; }
-		public void Pause() { if (playing) { playing = false; paused = true; } }
+		public void Stop() { playing = false; time = 0f; }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { oneShots.Add(clip); }
 
 		internal override void EngineUpdate(float dt)

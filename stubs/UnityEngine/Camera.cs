@@ -5,8 +5,7 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public bool orthographic;
-		public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
-		float aspectSet = -1f;
+		public float orthographicSize = 5f, fieldOfView = 60f;
 
 		/// The first enabled camera on an active object tagged "MainCamera" (or named "Main Camera").
 		public static Camera main
@@ -23,12 +22,7 @@ namespace UnityEngine
 			}
 		}
 
-		public float aspect
-		{
-			get { return aspectSet > 0f ? aspectSet : (float)Screen.width / Screen.height; }
-			set { aspectSet = value; }
-		}
-		public void ResetAspect() { aspectSet = -1f; }
+		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
 
@@ -57,11 +51,6 @@ namespace UnityEngine
 		{
 			Vector3 v = WorldToViewportPoint(position);
 			return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
 		}
 	}
 }

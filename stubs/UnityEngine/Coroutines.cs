@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's yield instructions (UnityEngine): WaitForSeconds (scaled time), WaitForEndOfFrame,
-// WaitForFixedUpdate (both: the next frame here), Coroutine (a running routine; yield it to wait for its end),
-// AsyncOperation (a level load: done when the load has run at the end of the frame).
+// Stand-in for the Unity engine's yield instructions (UnityEngine): WaitForSeconds (scaled time), Coroutine (a running
+// routine; yield it to wait for its end), AsyncOperation (a level load: done when the load has run at the end of the frame).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,8 +12,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -31,8 +28,5 @@ namespace UnityEngine
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
 	}
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static TextWriter Out = Console.Out;
 		public static float FixedStep = 1f / 30f;
 		public static string CurrentSceneName;
-		public static int CurrentSceneIndex = -1;
 		public static bool QuitRequested;
 		public static List<string> OpenedUrls = new List<string>();
 		public static string ClickCaption;
@@ -33,7 +32,7 @@ namespace UnityEngine
 		internal static int defer, settling, pendingLoad = -1;
 		internal static AsyncOperation pendingOp;
 
-		class Timer { public MonoBehaviour owner; public string name; public double at; public float repeat; public bool off; }
+		class Timer { public MonoBehaviour owner; public string name; public double at; public bool off; }
 
 		static string Env(string name) { string v = Environment.GetEnvironmentVariable(name); return string.IsNullOrEmpty(v) ? null : v; }
 
@@ -49,7 +48,6 @@ namespace UnityEngine
 				if (!go.destroyed && go.transform.parent == null && go.InScene && !go.dontDestroy) DestroyNow(go);
 			objects.RemoveAll(g => g.destroyed);
 			CurrentSceneName = scenes[index].Key;
-			CurrentSceneIndex = index;
 			Time.levelLoadAt = Time.now;
 			Build(scenes[index].Value);
 		}
@@ -93,7 +91,6 @@ namespace UnityEngine
 		public static void Step(float dt)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.realNow += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.now += Time.deltaTime;
@@ -149,7 +146,7 @@ namespace UnityEngine
 			defer = settling = 0; pendingLoad = -1; pendingOp = null;
 			Time.Reset();
 			Input.pressed.Clear(); Input.axes.Clear(); Input.accel = new Vector3(0f, 0f, -1f);
-			CurrentSceneName = null; CurrentSceneIndex = -1; QuitRequested = false; OpenedUrls.Clear();
+			CurrentSceneName = null; QuitRequested = false; OpenedUrls.Clear();
 			ClickCaption = null; TypedText = null; GuiLabels.Clear();
 			PlayerPrefs.Forget();
 		}
@@ -464,18 +461,9 @@ namespace UnityEngine
 
 		// ---- Invoke ----
 
-		internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string name, float delay)
 		{
-			invokes.Add(new Timer { owner = owner, name = name, at = Time.now + delay, repeat = repeat });
-		}
-		internal static void CancelInvokes(MonoBehaviour owner, string name)
-		{
-			foreach (Timer t in invokes) if (ReferenceEquals(t.owner, owner) && (name == null || t.name == name)) t.off = true;
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (Timer t in invokes) if (!t.off && ReferenceEquals(t.owner, owner) && t.name == name) return true;
-			return false;
+			invokes.Add(new Timer { owner = owner, name = name, at = Time.now + delay });
 		}
 
 		static void RunInvokes()
@@ -484,9 +472,8 @@ namespace UnityEngine
 			due.Sort((a, b) => a.at.CompareTo(b.at));
 			foreach (Timer t in due)
 			{
-				if (t.off) continue;
-				if (t.owner.destroyed) { t.off = true; continue; }
-				if (t.repeat > 0f) t.at += t.repeat; else t.off = true;
+				t.off = true;
+				if (t.owner.destroyed) continue;
 				MethodInfo m = Callback(t.owner.GetType(), t.name);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.name + " couldn't be called.");
 				else Invoke(t.owner, m, null);

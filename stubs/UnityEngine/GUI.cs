@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's immediate-mode GUI (UnityEngine): GUI, GUILayout, GUIUtility, GUISkin,
-// GUIStyle, GUIContent, GUILayoutOption. Nothing is drawn: windows call their function, labels, boxes,
-// buttons and fields record their text in EngineHost.GuiLabels, a button returns true when the host
-// clicked its caption (EngineHost.ClickCaption), a text field returns what the host typed (EngineHost.TypedText).
+// GUIStyle, GUILayoutOption. Nothing is drawn: windows call their function, labels, buttons and fields
+// record their text in EngineHost.GuiLabels, a button returns true when the host clicked its caption
+// (EngineHost.ClickCaption), a text field returns what the host typed (EngineHost.TypedText).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,26 +10,15 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public string name = "";
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { name = other.name; }
-		public static implicit operator GUIStyle(string name) { return new GUIStyle { name = name }; }
-	}
-
-	public class GUIContent
-	{
-		public string text, tooltip;
-		public Texture image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
+		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
 	}
 
 	public class GUILayoutOption { }
 
 	public static class GUIUtility
 	{
-		public static Vector2 scale = Vector2.one, pivot;   // last ScaleAroundPivot, kept only
-		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { GUIUtility.scale = scale; pivot = pivotPoint; }
+		public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint) { }
 	}
 
 	public static class GUI
@@ -75,10 +64,7 @@ namespace UnityEngine
 			return clientRect;
 		}
 
-		public static void Label(Rect position, string text) { Record(text); }
-		public static void Box(Rect position, string text) { Record(text); }
 		public static bool Button(Rect position, string text) { return Click(text); }
-		public static string TextField(Rect position, string text) { return Field(text); }
 	}
 
 	public static class GUILayout
@@ -92,7 +78,6 @@ namespace UnityEngine
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 	}
 }

@@ -3,7 +3,6 @@
 // [RequireComponent], SendMessage/BroadcastMessage to every script (public or private method).
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -26,10 +25,6 @@ namespace UnityEngine
 			EngineHost.objects.Add(this);
 			EngineHost.RefreshOne(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 
 		internal void Attach(Component c) { c.go = this; comps.Add(c); }
 
@@ -47,7 +42,6 @@ namespace UnityEngine
 		internal bool InPlay { get { return live || (EngineHost.Unsettled && !destroyed && activeInHierarchy && InScene); } }
 
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfField; } }
 		public bool activeInHierarchy
 		{
@@ -57,19 +51,12 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			if (activeSelfField == value) return;
 			activeSelfField = value;
 			EngineHost.RefreshTree(this);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (GameObject g in EngineHost.Subtree(this)) g.activeSelfField = state;
-			EngineHost.RefreshTree(this);
-		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public static GameObject Find(string name)
 		{
@@ -87,14 +74,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in EngineHost.objects) if (go.tag == tag && go.InPlay) found.Add(go);
-			return found.ToArray();
-		}
-		public static GameObject FindWithTag(string tag) { GameObject[] all = FindGameObjectsWithTag(tag); return all.Length > 0 ? all[0] : null; }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
 		public Component GetComponent(Type type)
 		{
@@ -102,13 +81,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in comps) if (!c.destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-		public Component[] GetComponents(Type type) { return (Component[])Collect(type, type, new List<GameObject> { this }, false); }
-		public T[] GetComponents<T>() { return (T[])Collect(typeof(T), typeof(T), new List<GameObject> { this }, false); }
 
 		/// Depth first from this object; objects not active in the hierarchy are skipped unless includeInactive.
 		public Component GetComponentInChildren(Type type)
@@ -118,7 +90,6 @@ namespace UnityEngine
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return (Component[])Collect(type, type, EngineHost.Subtree(this), !includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return (T[])Collect(typeof(T), typeof(T), EngineHost.Subtree(this), !includeInactive); }
 
 		static Array Collect(Type type, Type element, List<GameObject> objs, bool activeOnly)
 		{
@@ -139,29 +110,18 @@ namespace UnityEngine
 		{
 			if (type == typeof(Transform)) return tr;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
+				if (rc.m_Type0 != null && !rc.m_Type0.IsAbstract && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			Component c = EngineHost.NewComponent(type);
 			Attach(c);
 			EngineHost.RefreshOne(this);
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-				foreach (Type t in a.GetTypes())
-					if (t.Name == className && typeof(Component).IsAssignableFrom(t)) return AddComponent(t);
-			Debug.LogError("AddComponent: class '" + className + "' not found");
-			return null;
-		}
 
 		public void SendMessage(string methodName) { EngineHost.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { EngineHost.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { EngineHost.Send(this, methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { EngineHost.Send(this, methodName, value, true, options); }
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool any = false;
@@ -176,8 +136,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 	}
 }

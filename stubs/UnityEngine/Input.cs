@@ -40,11 +40,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
 		public static bool GetKeyDown(string name) { return Named(name); }
 		public static bool GetKey(KeyCode key) { return pressed.Contains(key); }
-		public static bool GetKey(string name) { return Named(name); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static float GetAxis(string axisName) { float v; return axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { float v = GetAxis(axisName); return v > 0f ? 1f : v < 0f ? -1f : 0f; }
 		public static Vector3 acceleration { get { return accel; } }
-		public static bool anyKeyDown { get { return pressed.Count > 0; } }
 	}
 }

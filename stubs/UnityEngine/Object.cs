@@ -37,8 +37,6 @@ namespace UnityEngine
 		/// Takes effect at the end of the frame (after t seconds of scaled time when t > 0).
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!Dead(obj)) EngineHost.doomed.Add(new KeyValuePair<Object, double>(obj, Time.now + t)); }
-		public static void DestroyImmediate(Object obj) { EngineHost.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineHost.DestroyNow(obj); }
 
 		/// Keeps the object's whole hierarchy (from its root) through scene loads.
 		public static void DontDestroyOnLoad(Object target)

@@ -6,7 +6,7 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+	public enum CollisionFlags { None = 0, Sides = 1, Below = 4 }
 
 	public struct Bounds
 	{
@@ -19,11 +19,6 @@ namespace UnityEngine
 		{
 			Vector3 a0 = min, a1 = max, b0 = b.min, b1 = b.max;
 			return a0.x < b1.x && b0.x < a1.x && a0.y < b1.y && b0.y < a1.y && a0.z < b1.z && b0.z < a1.z;
-		}
-		public bool Contains(Vector3 p)
-		{
-			Vector3 a0 = min, a1 = max;
-			return p.x >= a0.x && p.x <= a1.x && p.y >= a0.y && p.y <= a1.y && p.z >= a0.z && p.z <= a1.z;
 		}
 	}
 
@@ -76,12 +71,7 @@ namespace UnityEngine
 		public float mass = 1f;
 		public bool useGravity = true, isKinematic;
 
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			velocity += Change(force, mode);
-		}
-
-		/// Changes velocity like AddForce, and spins the body by the force's moment about its position.
+		/// Changes velocity by the force (as ForceMode says), and spins the body by the force's moment about its position.
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force)
 		{
 			Vector3 dv = Change(force, mode);
@@ -117,7 +107,6 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public float height = 2f, radius = 0.5f;
 		public Vector3 velocity { get; private set; }
-		public bool isGrounded { get; private set; }
 		internal override Vector3 LocalCenter { get { return center; } }
 		internal override Vector3 LocalSize { get { return new Vector3(radius * 2f, height, radius * 2f); } }
 
@@ -128,7 +117,6 @@ namespace UnityEngine
 			transform.position += motion;
 			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
 			CollisionFlags flags = CollisionFlags.None;
-			isGrounded = false;
 			Bounds me = bounds;
 			Transform root = transform.root;
 			foreach (Collider c in Physics.LiveColliders())
@@ -136,11 +124,10 @@ namespace UnityEngine
 				if (c.isTrigger || c.transform.root == root || !me.Intersects(c.bounds)) continue;
 				Bounds b = c.bounds;
 				bool below = b.max.y <= me.min.y + 0.1f;
-				if (below) { isGrounded = true; flags |= CollisionFlags.Below; } else flags |= CollisionFlags.Sides;
+				flags |= below ? CollisionFlags.Below : CollisionFlags.Sides;
 				ControllerColliderHit hit = new ControllerColliderHit();
-				hit.controller = this; hit.collider = c;
-				hit.moveDirection = motion.normalized; hit.moveLength = motion.magnitude;
-				hit.point = b.center; hit.normal = (me.center - b.center).normalized;
+				hit.collider = c;
+				hit.moveDirection = motion.normalized;
 				gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
 				if (this == null || !Live) break;
 			}
@@ -150,31 +137,19 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller;
 		public Collider collider;
-		public Vector3 point, normal, moveDirection;
-		public float moveLength;
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+		public Vector3 moveDirection;
 	}
 
 	public class Collision
 	{
 		public Collider collider;         // the other collider
-		public Rigidbody rigidbody;       // the other collider's body, if any
-		public Vector3 relativeVelocity;
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point, normal;
-		public float distance;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public static class Physics
@@ -213,7 +188,7 @@ namespace UnityEngine
 			{
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
-				Vector3 lo = b.min, hi = b.max, n = Vector3.zero;
+				Vector3 lo = b.min, hi = b.max;
 				float tNear = float.NegativeInfinity, tFar = float.PositiveInfinity;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)
@@ -222,23 +197,17 @@ namespace UnityEngine
 					if (Mathf.Abs(v) < 1e-8f) { miss = o < l || o > h; continue; }
 					float t1 = (l - o) / v, t2 = (h - o) / v;
 					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
-					if (t1 > tNear) { tNear = t1; float s = v > 0 ? -1f : 1f; n = new Vector3(i == 0 ? s : 0f, i == 1 ? s : 0f, i == 2 ? s : 0f); }
+					if (t1 > tNear) tNear = t1;
 					if (t2 < tFar) tFar = t2;
 				}
 				if (miss || tNear > tFar || tNear < 0f || tNear > best) continue;
 				best = tNear; found = true;
-				hitInfo.collider = c; hitInfo.distance = tNear; hitInfo.point = origin + d * tNear; hitInfo.normal = n;
+				hitInfo.collider = c;
 			}
 			return found;
 		}
 
 		static float Axis(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Raycast(origin, direction, out hit, maxDistance, layerMask);
-		}
 
 		/// After Update: bodies move, then every pair of live colliders from different hierarchies that
 		/// starts to overlap gets OnTriggerEnter (either is a trigger) or OnCollisionEnter (either has a body).
@@ -281,9 +250,8 @@ namespace UnityEngine
 				Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 				// A character controller's contacts come from Move (OnControllerColliderHit), as in the engine.
 				if ((ra == null && rb == null) || a is CharacterController || b is CharacterController) continue;
-				Vector3 rel = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-				Send(a, "OnCollisionEnter", new Collision { collider = b, rigidbody = rb, relativeVelocity = rel });
-				if (b.Live) Send(b, "OnCollisionEnter", new Collision { collider = a, rigidbody = ra, relativeVelocity = rel * -1f });
+				Send(a, "OnCollisionEnter", new Collision { collider = b });
+				if (b.Live) Send(b, "OnCollisionEnter", new Collision { collider = a });
 			}
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs (UnityEngine): int, float and string values kept in
+// Stand-in for the Unity engine's PlayerPrefs (UnityEngine): int and string values kept in
 // <persistentDataPath>/PlayerPrefs.json, written on every change.
 using System.Collections.Generic;
 using System.IO;
@@ -32,13 +32,10 @@ namespace UnityEngine
 		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values)); }
 
 		public static void SetInt(string key, int value) { Set(key, (long)value); }
-		public static void SetFloat(string key, float value) { Set(key, (double)value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is long l ? (int)l : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is double d ? (float)d : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 }

@@ -14,20 +14,10 @@ namespace UnityEngine
 		Material[] shared = new Material[0];
 		Material[] instances;   // per-renderer copies, made on the first read of material(s)
 
-		public Material sharedMaterial
-		{
-			get { return shared.Length > 0 ? shared[0] : null; }
-			set { sharedMaterials = new Material[] { value }; }
-		}
-		public Material[] sharedMaterials
-		{
-			get { return (Material[])shared.Clone(); }
-			set { shared = value != null ? (Material[])value.Clone() : new Material[0]; instances = null; }
-		}
 		public Material material
 		{
 			get { return materials.Length > 0 ? instances[0] : null; }
-			set { sharedMaterial = value; instances = (Material[])shared.Clone(); Own(); }
+			set { shared = new Material[] { value }; instances = (Material[])shared.Clone(); Own(); }
 		}
 		void Own() { foreach (Material m in instances) if (m != null) m.owner = this; }
 		public Material[] materials
@@ -45,22 +35,20 @@ namespace UnityEngine
 				}
 				return instances;
 			}
-			set { sharedMaterials = value; instances = (Material[])shared.Clone(); Own(); }
 		}
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	public class MeshRenderer : Renderer { }
 
 	public class TrailRenderer : Renderer
 	{
-		public float startWidth = 1f, endWidth = 1f, time = 5f;
+		public float startWidth = 1f, endWidth = 1f;
 	}
 
 	public class Material : Object
 	{
 		Dictionary<string, object> props = new Dictionary<string, object>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
+		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
 		internal Renderer owner;   // the renderer whose per-renderer copy this is
 
 		public Material() { name = "Default-Material"; }
@@ -69,24 +57,17 @@ namespace UnityEngine
 			name = source.name;
 			props = new Dictionary<string, object>(source.props);
 			offsets = new Dictionary<string, Vector2>(source.offsets);
-			scales = new Dictionary<string, Vector2>(source.scales);
 		}
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public void SetColor(string name, Color c) { props[name] = c; }
 		public Color GetColor(string name) { object v; return props.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
-		public void SetFloat(string name, float f) { props[name] = f; }
-		public float GetFloat(string name) { object v; return props.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
 		public void SetTexture(string name, Texture t) { props[name] = t; }
 		public Texture GetTexture(string name) { object v; props.TryGetValue(name, out v); return v as Texture; }
 		public void SetTextureOffset(string name, Vector2 o) { offsets[name] = o; }
 		public Vector2 GetTextureOffset(string name) { Vector2 v; return offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
-		public void SetTextureScale(string name, Vector2 s) { scales[name] = s; }
-		public Vector2 GetTextureScale(string name) { Vector2 v; return scales.TryGetValue(name, out v) ? v : Vector2.one; }
 	}
 
 	public class Mesh : Object
@@ -100,10 +81,9 @@ namespace UnityEngine
 		public Mesh(Mesh source) { name = source.name; verts = source.vertices; uvs = source.uv; tris = source.triangles; }
 
 		// Reads and writes copy the arrays, as the engine does.
-		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } set { verts = (Vector3[])value.Clone(); } }
+		public Vector3[] vertices { get { return (Vector3[])verts.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
-		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
-		public int vertexCount { get { return verts.Length; } }
+		public int[] triangles { get { return (int[])tris.Clone(); } }
 	}
 
 	public class MeshFilter : Component
@@ -118,7 +98,6 @@ namespace UnityEngine
 				if (own == null || !ReferenceEquals(own.owner, this)) { own = shared != null ? new Mesh(shared) : new Mesh(); own.owner = this; shared = own; }
 				return own;
 			}
-			set { shared = own = value; if (value != null) value.owner = this; }
 		}
 	}
 
@@ -127,14 +106,12 @@ namespace UnityEngine
 	{
 		public bool enabled = true, emit = true;
 		public float minEmission = 10f, minEnergy = 1f;
-		public Vector3 worldVelocity, localVelocity;
+		public Vector3 worldVelocity;
 		List<float> ages = new List<float>();
 		float owed;
 
-		public int particleCount { get { return ages.Count; } }
 		public void Emit() { Emit(1); }
 		public void Emit(int count) { for (int i = 0; i < count; i++) ages.Add(0f); }
-		public void ClearParticles() { ages.Clear(); }
 
 		internal override void EngineUpdate(float dt)
 		{
@@ -152,7 +129,6 @@ namespace UnityEngine
 	{
 		public Texture texture;
 		public Rect pixelInset;
-		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 	}
 
 	public class Texture : Object

@@ -14,7 +14,6 @@ namespace UnityEngine
 				if (string.Equals(r.Key, path, StringComparison.OrdinalIgnoreCase) && r.Value && systemTypeInstance.IsInstanceOfType(r.Value)) return r.Value;
 			return null;
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
 		/// Every asset of that type registered in the folder (or below it).
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
@@ -28,7 +27,5 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
 			return (Object[])arr;
 		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }
 	}
 }

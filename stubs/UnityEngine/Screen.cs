@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 960;
 		public static int height { get; private set; } = 540;
-		public static float dpi { get { return 240f; } }
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
 	}

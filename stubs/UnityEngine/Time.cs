@@ -8,14 +8,12 @@ namespace UnityEngine
 
 		public static float time { get { return (float)now; } }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedTime { get { return (float)now; } }
-		public static float fixedDeltaTime { get { return EngineHost.FixedStep; } set { } }
 		public static float timeSinceLevelLoad { get { return (float)(now - levelLoadAt); } }
 		public static float realtimeSinceStartup { get { return (float)realNow; } }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = value < 0f ? 0f : value; } }
 
-		internal static void Reset() { now = realNow = levelLoadAt = 0; deltaTime = unscaledDeltaTime = 0f; frameCount = 0; _timeScale = 1f; }
+		internal static void Reset() { now = realNow = levelLoadAt = 0; deltaTime = 0f; frameCount = 0; _timeScale = 1f; }
 	}
 }

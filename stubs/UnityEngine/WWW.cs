@@ -13,14 +13,12 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 
-		public string url { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string error { get; private set; }   // null on success
 		public bool isDone { get; private set; }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			try
 			{
 				if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) bytes = File.ReadAllBytes(FilePath(url));

@@ -37,8 +37,7 @@ public static class StudioServer
 
 	public class TrackedEvent
 	{
-		public int eventID, uniqueID, eventValue, appID, platformID, version, api;
-		public string apiKey;
+		public int eventID, uniqueID, eventValue, appID;
 		public DateTime time;  // UTC: when it came, or the timestamp a past event carries
 		public bool past;      // sent through TA_TrackPastEvent.php
 	}
@@ -54,7 +53,6 @@ public static class StudioServer
 
 	/// <summary>"http://127.0.0.1:PORT" of the last Start.</summary>
 	public static string Address { get; private set; }
-	public static bool Running { get { return listener != null; } }
 
 	static HttpListener listener;
 	static readonly Dictionary<int, int> adTurn = new Dictionary<int, int>();
@@ -217,8 +215,7 @@ public static class StudioServer
 				Events.Add(new TrackedEvent
 				{
 					eventID = eventID, uniqueID = Int(query["uniqueID"]), eventValue = Int(query["eventValue"]),
-					appID = Int(query["appID"]), platformID = Int(query["platformID"]), version = Int(query["version"]),
-					api = Int(query["api"]), apiKey = query["apiKey"], time = time, past = past
+					appID = Int(query["appID"]), time = time, past = past
 				});
 				type = "application/json";
 				return Text(Json(new Dictionary<string, string> { { "success", "1" } }));
