@@ -1,5 +1,5 @@
 // Stand-in for the app-key plug-in (AppKeyManager): app keys are supported, and every check answers
-// on the next frame, as the plug-in does, through the don't-allow event. No key, setting or environment variable changes that; only a
+// half a second later (the plug-in asks the app-key app and hears back), through the don't-allow event. No key, setting or environment variable changes that; only a
 // test's own call to AllowForTest makes the next answers allow.
 using System;
 using UnityEngine;
@@ -30,11 +30,14 @@ public static class AppKeyManager
 		CheckAppKey();
 	}
 
-	/// <summary>Delivers one check's answer in its first Update, then goes.</summary>
+	/// <summary>Delivers one check's answer half a second after it was asked, then goes.</summary>
 	class Answer : MonoBehaviour
 	{
+		float due = Time.realtimeSinceStartup + 0.5f;
+
 		void Update()
 		{
+			if (Time.realtimeSinceStartup < due) return;
 			Destroy(gameObject);
 			if (allowedByTest)
 			{
