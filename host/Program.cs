@@ -106,10 +106,14 @@ public static class Program
 	{
 		var text = new System.Text.StringBuilder();
 		text.AppendLine("scene: " + EngineHost.CurrentSceneName);
-		foreach (SpriteText sprite in Object.FindObjectsOfType(typeof(SpriteText)))
+		// Icons are blank art: one counts as shown unless the scripts moved it far aside, as they hide icons.
+		foreach (Transform shown in Object.FindObjectsOfType(typeof(Transform)))
 		{
-			if (!string.IsNullOrEmpty(sprite.Text))
-				text.AppendLine("text " + sprite.gameObject.name + ": " + sprite.Text.Replace("\n", " / "));
+			SpriteText sprite = shown.GetComponent<SpriteText>();
+			if (sprite != null && !string.IsNullOrEmpty(sprite.Text))
+				text.AppendLine("text " + shown.name + ": " + sprite.Text.Replace("\n", " / "));
+			else if (sprite == null && shown.name.EndsWith("Icon") && shown.localPosition.magnitude < 250f)
+				text.AppendLine("icon " + shown.name);
 		}
 		var controls = new List<string>();
 		foreach (Object control in Object.FindObjectsOfType(typeof(IUIObject)))
