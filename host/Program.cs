@@ -114,6 +114,9 @@ public static class Program
 				text.AppendLine("text " + shown.name + ": " + sprite.Text.Replace("\n", " / "));
 			else if (sprite == null && shown.name.EndsWith("Icon") && shown.localPosition.magnitude < 250f)
 				text.AppendLine("icon " + shown.name);
+			// Chevrons are shown by their clips' curves, which the engine stand-in does not sample.
+			CarStatChevronController stat = shown.GetComponent<CarStatChevronController>();
+			if (stat != null) text.AppendLine("chevrons " + shown.name + ": " + stat.value);
 		}
 		var controls = new List<string>();
 		foreach (Object control in Object.FindObjectsOfType(typeof(IUIObject)))
