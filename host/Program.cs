@@ -117,6 +117,8 @@ public static class Program
 			// Chevrons are shown by their clips' curves, which the engine stand-in does not sample.
 			CarStatChevronController stat = shown.GetComponent<CarStatChevronController>();
 			if (stat != null) text.AppendLine("chevrons " + shown.name + ": " + stat.value);
+			UIProgressBar bar = shown.GetComponent<UIProgressBar>();
+			if (bar != null) text.AppendLine("bar " + shown.name + ": " + bar.Value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
 		}
 		var controls = new List<string>();
 		foreach (Object control in Object.FindObjectsOfType(typeof(IUIObject)))
