@@ -64,14 +64,8 @@ public static class OnlineScene
 	static LeaderboardController BuildLeaderboard(Transform gui)
 	{
 		GameObject screen = B.Obj("HighScoreScreen", gui, new Vector3(0, 0, 45f));
-		Animation clips = B.Add<Animation>(screen);
-		clips.playAutomatically = false;
-		AnimationClip show = new AnimationClip("LeaderboardShow", 0.3f);
-		show.AddEvent(new AnimationEvent { functionName = "ShowOkButton", time = 0f });
-		clips.AddClip(show, "LeaderboardShow");
-		AnimationClip dismiss = new AnimationClip("LeaderboardDismiss", 0.3f);
-		dismiss.AddEvent(new AnimationEvent { functionName = "HideOkButton", time = 0.3f });
-		clips.AddClip(dismiss, "LeaderboardDismiss");
+		B.Anim(screen, "LeaderboardShow", 0.3f, "ShowOkButton", 0f);
+		B.Anim(screen, "LeaderboardDismiss", 0.3f, "HideOkButton", 0.3f);
 		Popup1ButtonController holder = B.Add<Popup1ButtonController>(screen);
 		UIButton back = B.Button("LeaderboardBackButton", screen.transform, "Back", holder, "HideOkButton");
 		holder.okButton = back;
@@ -119,14 +113,8 @@ public static class OnlineScene
 		popup.textBox = B.Obj<UITextField>("NameChangeText", ok.transform);
 		ok.gameObject.SetActive(false);
 		cancel.gameObject.SetActive(false);
-		Animation clips = B.Add<Animation>(popupObj);
-		clips.playAutomatically = false;
-		AnimationClip open = new AnimationClip("OpenPopup", 0.3f);
-		open.AddEvent(new AnimationEvent { functionName = "ShowAllButtons", time = 0f });
-		clips.AddClip(open, "OpenPopup");
-		AnimationClip close = new AnimationClip("DismissPopup", 0.3f);
-		close.AddEvent(new AnimationEvent { functionName = "HideAllButtons", time = 0.3f });
-		clips.AddClip(close, "DismissPopup");
+		B.Anim(popupObj, "OpenPopup", 0.3f, "ShowAllButtons", 0f);
+		B.Anim(popupObj, "DismissPopup", 0.3f, "HideAllButtons", 0.3f);
 		popup.guiCameraName = "GUICamera";
 		popup.okButton = ok;
 		popup.cancelButton = cancel;
