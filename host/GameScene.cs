@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// The RideOrDie_Game scene as the editor holds it, built from the game's own components with the names the
 /// scripts look up (". GameController", "LevelProgress", "-CarPool", "CoinPool", "MusicPlayer") and blank
-/// placeholder art. Tap names: PlayButton, BoostButton, PunchButton, KickButton, PauseOkButton, RetryButton,
-/// MenuButton (reads "Next" after a win), FacebookButton, TwitterButton, TweetOkButton, TweetCancelButton.
+/// placeholder art. Tap names: PlayButton, BoostButton, PunchButton, KickButton, PauseOkButton, and once the
+/// game is over RetryButton, MenuButton (reads "Next" after a win), FacebookButton, TwitterButton,
+/// and the tweet popup's TweetOkButton, TweetCancelButton.
 /// </summary>
 public static class GameScene
 {
@@ -345,10 +346,14 @@ public static class GameScene
 		gameOver.bonus = Text("GameOverBonus", over.transform, "");
 		gameOver.totalGold = Text("GameOverTotal", over.transform, "");
 		gameOver.quote = Text("GameOverQuote", over.transform, "");
-		gameOver.menuButton = B.Button("MenuButton", over.transform, "", controller, "BackToMenu");
-		gameOver.retryButton = B.Button("RetryButton", over.transform, "", controller, "PlayAgain");
-		B.Button("FacebookButton", over.transform, "", gameOver, "ClickedFacebook");
-		B.Button("TwitterButton", over.transform, "", gameOver, "ClickedTwitter");
+		// The buttons come within reach as the panel opens; a win still hides the retry button under them.
+		GameObject overButtons = B.Obj("GameOverButtons", over.transform);
+		overButtons.SetActive(false);
+		B.Add<GameOverButtons>(over).buttons = overButtons;
+		gameOver.menuButton = B.Button("MenuButton", overButtons.transform, "Menu", controller, "BackToMenu");
+		gameOver.retryButton = B.Button("RetryButton", overButtons.transform, "Retry", controller, "PlayAgain");
+		B.Button("FacebookButton", overButtons.transform, "", gameOver, "ClickedFacebook");
+		B.Button("TwitterButton", overButtons.transform, "", gameOver, "ClickedTwitter");
 		gameOver.goldIcon = goldIconOver;
 		gameOver.bonusGoldIcon = bonusIconOver;
 		gameOver.totalGoldIcon = totalIconOver;
@@ -359,7 +364,7 @@ public static class GameScene
 		B.Anim(addUp, "GoldFly", 0.3f, "Destroy", 0.3f).playAutomatically = true;
 		gameOver.goldAddUpPrefab = addUp;
 		gameOver.gameController = controller;
-		B.Anim(over, "GameOverOpen", 1f, "StartAddUp", 0.5f);
+		B.Anim(over, "GameOverOpen", 1f, "StartAddUp", 0.5f).clip.AddEvent(new AnimationEvent { functionName = "ShowButtons", time = 0f });
 
 		// Pause popup: its open clip shows the OK button, its dismiss clip hides it again.
 		GameObject pauseObj = B.Obj("PausePopup", guiCamera.transform, new Vector3(1000f, 1000f, 1000f));
@@ -447,4 +452,15 @@ public static class GameScene
 		bar.height = 2f;
 		return bar;
 	}
+}
+
+/// <summary>
+/// Stands in for the GameOverOpen clip's curve that switches the panel's buttons on as it opens (the engine
+/// stand-in samples no curves): the clip's ShowButtons event activates them.
+/// </summary>
+public class GameOverButtons : MonoBehaviour
+{
+	public GameObject buttons;
+
+	public void ShowButtons() { buttons.SetActive(true); }
 }

@@ -198,7 +198,7 @@ public class MenuController : MonoBehaviour
 			}
 			else
 			{
-				carPicker.ShowLockPanel();
+				carPicker.CheckCarUnlockStatus();
 			}
 		}
 	}

@@ -587,7 +587,7 @@ public class PlayerCarControllerC : MonoBehaviour {
 	IEnumerator TemporaryInvincibility() {
 		isInvincible = true;
 		yield return new WaitForSeconds(damageInvincibilityTime);
-		isInvincible = false;
+		isInvincible = isBoosting;
 	}
 	
 	public void addBoost(int boostAmount)

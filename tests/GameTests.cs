@@ -162,11 +162,13 @@ public class GameTests
 		PlayerCarControllerC player = Begin(1);
 		player.MakeInvincible();
 		int health = player.Health;
-		TestHost.Play("tilt 1\nwait 1.5\ntilt 0");
+		Assert.DoesNotContain("RetryButton", TestHost.Play("tilt 1\nwait 1.5\ntilt 0"));
 		Assert.True(player.dead);
 		Assert.Null(GameObject.Find("PlayerExplosion(Clone)"));
 		string screen = TestHost.Play("wait 1");
 		Assert.Contains("text GameOverTitle: You Died!", screen);
+		Assert.Contains("text MenuButton Text: Menu", screen);
+		Assert.Contains("text RetryButton Text: Retry", screen);
 		Assert.Equal(health, player.Health);
 		Assert.Equal(health, Hearts(screen));
 	}
@@ -240,6 +242,19 @@ public class GameTests
 		Assert.Equal(2, player.gameObject.layer);
 		Assert.NotNull(GameObject.Find("PlayerExplosion(Clone)"));
 		Assert.Contains("text GameOverTitle: You Died!", screen);
+	}
+
+	[Fact]
+	public void ABoostTakenDuringAHitsInvincibilityProtectsToItsEnd()
+	{
+		PlayerCarControllerC player = Begin(1);
+		TestHost.Play("wait " + player.secondsToChargeBoost);
+		int health = player.Health;
+		player.ApplyDamage();
+		TestHost.Play("wait 0.5\ntap BoostButton\nwait " + player.damageInvincibilityTime);
+		Assert.True(player.isBoosting);
+		player.ApplyDamage();
+		Assert.Equal(health - 1, player.Health);
 	}
 
 	[Fact]

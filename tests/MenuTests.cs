@@ -102,8 +102,9 @@ public class MenuTests
 		Assert.Equal(2, GameObject.Find("HandlingStat").GetComponent<CarStatChevronController>().value);
 
 		// Short of gold: the lock's button opens the gold store; a locked bike cannot be chosen.
-		TestHost.Play("tap SelectCarButton\nwait 0.5");
+		shown = TestHost.Play("tap SelectCarButton\nwait 0.5");
 		Assert.Equal("SelectCar", Panels.currentMenu);
+		Assert.Contains("text CarPrice: 1,500", shown);
 		TestHost.Play("tap UnlockCarButton\nwait 0.5");
 		Assert.Equal("BuyGold", Panels.currentMenu);
 		Assert.False(DriveOrDie.GetCarUnlocked(2));
@@ -143,6 +144,9 @@ public class MenuTests
 		DataLibraryPreferences.SetString("LastAppKeySpinTime", "");
 		Open(99999, "tap CarSelectButton\nwait 0.5");
 		string shown = Tap(Row("CarScroller", 2));
+		Assert.Contains("text AppKeyText: Unlock with AppKey", shown);
+		Assert.DoesNotContain("UnlockCarButton", shown);
+		shown = TestHost.Play("tap SelectCarButton\nwait 0.5");
 		Assert.Contains("text AppKeyText: Unlock with AppKey", shown);
 		Assert.DoesNotContain("UnlockCarButton", shown);
 		shown = TestHost.Play("tap AppKeyUnlockButton\nwait 0.5");
@@ -240,7 +244,8 @@ public class MenuTests
 		shown = TestHost.Play("tap PowerupItem(Clone)\nwait 0.2\ntap PowerupItem(Clone)\nwait 0.2");
 		Assert.Equal(1, DriveOrDie.itemInventory["ExtraHeart"]);
 		Assert.Single(DriveOrDie.powerups);
-		TestHost.Play("tap PlayButton\nwait 0.5");
+		shown = TestHost.Play("tap PlayButton\nwait 0.5");
+		Assert.Contains("text Heart4: ", shown);
 		PlayerCarControllerC player = (PlayerCarControllerC)UnityEngine.Object.FindObjectOfType(typeof(PlayerCarControllerC));
 		Assert.Equal(4, player.maxHealth);
 		Assert.Empty(DriveOrDie.powerups);

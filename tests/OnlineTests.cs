@@ -93,6 +93,7 @@ public class OnlineTests
 	public void Job20_SharePostsThroughThePlugInsAndTheTweetPopupEditsTheText()
 	{
 		TestHost.Load(2);
+		Assert.DoesNotContain("FacebookButton", TestHost.Play("wait 2\ntap PlayButton\nwait 3.2\ntilt 1\nwait 1.5\ntilt 0"));
 		TestHost.Play("wait 1");
 		FacebookAndroid.logout();
 		TwitterAndroid.logout();

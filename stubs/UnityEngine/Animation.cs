@@ -161,7 +161,8 @@ namespace UnityEngine
 			}
 		}
 
-		// Sends each event whose time play passed going from 'from' to 'to' (inclusive of 'from' when fresh).
+		// Sends each event whose time play passed going from 'from' to 'to' (inclusive of 'from' when a
+		// fresh play runs forward; a backwards play does not send the event at its starting end).
 		void Fire(AnimationState s, float from, float to, bool fresh)
 		{
 			if (from == to && !fresh) return;
@@ -170,7 +171,7 @@ namespace UnityEngine
 			foreach (AnimationEvent e in evs)
 			{
 				bool hit = to >= from ? (e.time > from || (fresh && e.time == from)) && e.time <= to
-					: (e.time < from || (fresh && e.time == from)) && e.time >= to;
+					: e.time < from && e.time >= to;
 				if (!hit || this == null) continue;
 				object arg = e.Argument;
 				if (arg == null) gameObject.SendMessage(e.functionName, SendMessageOptions.RequireReceiver);
