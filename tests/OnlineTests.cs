@@ -92,8 +92,9 @@ public class OnlineTests
 	[Fact]
 	public void Job20_SharePostsThroughThePlugInsAndTheTweetPopupEditsTheText()
 	{
-		TestHost.Load(2);
-		Assert.DoesNotContain("FacebookButton", TestHost.Play("wait 2\ntap PlayButton\nwait 3.2\ntilt 1\nwait 1.5\ntilt 0"));
+		DriveOrDie.playerCarResourceName = DriveOrDie.playerBikeKey = null;
+		Menu("tap CarSelectButton\nwait 0.5\ntap SelectCarButton\nwait 0.5\ntap MissionButton\nwait 3");
+		Assert.DoesNotContain("FacebookButton", TestHost.Play("tap PlayButton\nwait 3.2\ntilt 1\nwait 1.5\ntilt 0"));
 		TestHost.Play("wait 1");
 		FacebookAndroid.logout();
 		TwitterAndroid.logout();
