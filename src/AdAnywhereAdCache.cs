@@ -14,6 +14,7 @@ public class AdAnywhereAdCache : MonoBehaviour {
 
     private List<AA_AdInfo> adCache = new List<AA_AdInfo>();
     private Queue<AdRequest> adRequests = new Queue<AdRequest>();
+    private bool processingRequests;
 
     private string AdRequestURL = "http://api.adserver.example/GameAnywhere/api/AA_GetAd.php?adID={0}&platformID={1}&api=1";
 
@@ -108,9 +109,9 @@ public class AdAnywhereAdCache : MonoBehaviour {
         {
             adRequests.Enqueue(new AdRequest(adToRetrieve, adDelgate));
 
-            // Only the first request in an empty queue starts the worker coroutine; later ones are
+            // Only a request made while no worker runs starts the worker coroutine; later ones are
             // drained by that same loop, so a single load runs at a time.
-            if (adRequests.Count == 1)
+            if (!processingRequests)
             {
                 StartCoroutine(ProcessAdRequest());
             }
@@ -119,6 +120,7 @@ public class AdAnywhereAdCache : MonoBehaviour {
 
     private IEnumerator ProcessAdRequest(bool skipCacheCheck = false)
     {
+        processingRequests = true;
         // Queue entries are re-checked against the cache, because an earlier entry with the same
         // id may have loaded it in the meantime.
         while (adRequests.Count > 0)
@@ -128,7 +130,7 @@ public class AdAnywhereAdCache : MonoBehaviour {
             AA_AdInfo adToReturn = AdFromCache(request.ad);
             if (adToReturn != null)
             {
-                request.adDelegate.SendMessage("AA_AdLoaded", adToReturn, SendMessageOptions.DontRequireReceiver);
+                if (request.adDelegate) request.adDelegate.SendMessage("AA_AdLoaded", adToReturn, SendMessageOptions.DontRequireReceiver);
             }
             else
             {
@@ -156,7 +158,7 @@ public class AdAnywhereAdCache : MonoBehaviour {
                         request.ad.texture = www.texture;
 
                         adCache.Add(request.ad);
-                        request.adDelegate.SendMessage("AA_AdLoaded", request.ad, SendMessageOptions.DontRequireReceiver);
+                        if (request.adDelegate) request.adDelegate.SendMessage("AA_AdLoaded", request.ad, SendMessageOptions.DontRequireReceiver);
                     }
                 }
 
@@ -185,7 +187,7 @@ public class AdAnywhereAdCache : MonoBehaviour {
                             // disk under the same "AA_Ad" + id + ".png" name.
                             SaveAdToFile(request.ad);
                             adCache.Add(request.ad);
-                            request.adDelegate.SendMessage("AA_AdLoaded", request.ad, SendMessageOptions.DontRequireReceiver);
+                            if (request.adDelegate) request.adDelegate.SendMessage("AA_AdLoaded", request.ad, SendMessageOptions.DontRequireReceiver);
                         }
                         else
                         {
@@ -198,9 +200,12 @@ public class AdAnywhereAdCache : MonoBehaviour {
                         if (debugging)
                             Debug.Log("AdAnywhereAdCache: Couldn't download from url: " + www2.error);
                     }
+                    www2.Dispose();
                 }
+                if (www != null) www.Dispose();
             }
         }
+        processingRequests = false;
     }
 
     // Returns the AA_Ad from the cache if it exists

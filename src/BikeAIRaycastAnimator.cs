@@ -218,6 +218,8 @@ public class BikeAIRaycastAnimator : MonoBehaviour {
 	
 	void ApplyDamage(int damage = 1)
 	{
+		// A dead bike takes no more hits.
+		if(health < 1) return;
 		QF_GlobalSound.Play( SoundLibrary.Enemy_Hit );
 		health -= damage;
 		// The bar shows the fraction left. For example, with max 4 and 3 health left it reads
@@ -236,6 +238,8 @@ public class BikeAIRaycastAnimator : MonoBehaviour {
 	
 	void Die()
 	{
+		// Ends the AI and any pending attack.
+		StopAllCoroutines();
 		animator.SetBool ("Killed", true);
 
 		StartCoroutine(RemoveSelf());

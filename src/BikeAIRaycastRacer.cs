@@ -156,6 +156,7 @@ public class BikeAIRaycastRacer : MonoBehaviour {
 	}
 	void Die()
 	{
+		StopAllCoroutines();
 		deathSound.Play();
 		animator.SetBool ("Killed", true);
 

@@ -280,7 +280,7 @@ public class CarPickerController : MonoBehaviour
 		{
 			carStatScreen.SetCar(selectedCarStats);
 		}
-		CheckCarUnlockStatus();
+		if (selectedCarStats != null) CheckCarUnlockStatus();
 	}
 	
 	public void UnlockCurrentCar()

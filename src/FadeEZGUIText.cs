@@ -22,7 +22,7 @@ public class FadeEZGUIText : MonoBehaviour {
     }
 
 	public void TextFadeOut( float startAlpha = 1) {
-		StartCoroutine(TextFade(1, 0, fadeTime));
+		StartCoroutine(TextFade(startAlpha, 0, fadeTime));
 	}
 	
 	/// <summary>

@@ -219,7 +219,7 @@ public class FallDownTrafficController : MonoBehaviour
 		if (Lanes[lane].direction == 1 || forceOncoming)
 			warnLength /= 2;
 
-		float t = warningTime;
+		float t = warnLength;
 		while (t > 0f) {
 			if (t > 0f) {
 				warningInstances[lane].transform.position = new Vector3(Lanes[lane].transform.position.x, Lanes[lane].transform.position.y+1.5f, enemyCarSpawnCursor.position.z-32f);

@@ -30,6 +30,9 @@ public class GameAnywhereGUI : MonoBehaviour {
 	
 	private String nameString = String.Empty;
 	
+	// The frame in which Escape closed the window; OnGUI runs more than once a frame.
+	private int closedFrame = -1;
+	
 	
 	private Vector2 pivotPoint = new Vector2(Screen.width/2, Screen.height/2);
 	
@@ -96,7 +99,7 @@ public class GameAnywhereGUI : MonoBehaviour {
 		if (state == WindowState.None) {
 			
 			// Escape quits the application only on the main menu and only while no window is open.
-			if (onMainMenu && Input.GetKeyDown(KeyCode.Escape)) {
+			if (onMainMenu && Input.GetKeyDown(KeyCode.Escape) && Time.frameCount != closedFrame) {
 				Application.Quit();
 			}
 			
@@ -105,6 +108,7 @@ public class GameAnywhereGUI : MonoBehaviour {
 		
 		// With a window open, Escape closes it instead of quitting.
 		if (Input.GetKeyDown(KeyCode.Escape)) {
+			closedFrame = Time.frameCount;
 			HideGUI();
 			return;
 		}

@@ -120,7 +120,7 @@ public class ObstacleSpawner : MonoBehaviour {
 
 		for (int j = 0; j < obstacles.Length; j++) {
 			// Example: frequency 2 with variance 0.5 gives a range of 1 to 3 per chunk.
-			float freq = UnityEngine.Random.Range(obstacles[j].frequency * frequencyVariance,obstacles[j].frequency * (1 + frequencyVariance));
+			float freq = UnityEngine.Random.Range(obstacles[j].frequency * (1 - frequencyVariance),obstacles[j].frequency * (1 + frequencyVariance));
 			if (this.frequencyVariance == 0){freq = obstacles[j].frequency;}
 			
 			if (freq < 1) {

@@ -341,6 +341,7 @@ public class PlayerCarControllerC : MonoBehaviour {
 			if (airTime > 1.0f)
 			{
 				isInAir = false;
+				airTime = 0.0f;
 			}
 		} else {
 			controller.Move(new Vector3(dx,0,currentSpeed)*Time.deltaTime);
@@ -485,7 +486,7 @@ public class PlayerCarControllerC : MonoBehaviour {
 		
 		
 
-		if(Health == 0)
+		if(Health == 0 && !dead)
 		{
 			dead = true;
 			Die();

@@ -24,7 +24,7 @@ public class Popup1ButtonController : MonoBehaviour {
 	public bool animateOpenAndClose = true;
 
 	/// <summary>
-	/// Shared across all popups; Open raises it before the camera check, and Close lowers it.
+	/// Shared across all popups; Open raises it (and lowers it again when no camera is found), and Close lowers it.
 	/// </summary>
 	public static int openPopupCount = 0;
 	
@@ -42,6 +42,7 @@ public class Popup1ButtonController : MonoBehaviour {
 				guiCamera = cameraObj.GetComponent<Camera>();
 			} else {
 				Debug.LogWarning("Cannot open popup, camera '" + guiCameraName + "' not found!");
+				openPopupCount--;
 				return;
 			}
 		}

@@ -35,11 +35,13 @@ public class QDebugGUI : MonoBehaviour {
 		}
 		
 		
-		// Only column 0 is trimmed to maxLines, oldest first. Columns 1 and 2 keep every line.
+		// Each column is trimmed to maxLines, oldest first.
 		if(stringArray0.Count > maxLines)
 		{
 			stringArray0.RemoveAt(0);		
 		}
+		if(stringArray1.Count > maxLines) stringArray1.RemoveAt(0);
+		if(stringArray2.Count > maxLines) stringArray2.RemoveAt(0);
 	}
 	
 	
@@ -89,6 +91,6 @@ public class QDebugGUI : MonoBehaviour {
 		}
 		
 		GUILayout.EndVertical();
-			
+		GUILayout.EndHorizontal();
 	}
 }

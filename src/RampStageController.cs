@@ -118,7 +118,7 @@ public class RampStageController : MonoBehaviour
 				{
 					player.Jump();
 					DriveOrDie.playerCamera.offset = new Vector3(-2f, -3f, 2.5f);
-					StartCoroutine(ReturnCamera(2f));
+					StartCoroutine(ReturnCamera(2f, true));
 					// Slow motion and half speed last until ReturnCamera restores time scale and
 					// pitch; maxSpeed is doubled back there, undoing this halving.
 					Time.timeScale = 0.5f;
@@ -130,9 +130,8 @@ public class RampStageController : MonoBehaviour
 				{
 					QF_GlobalSound.Play(SoundLibrary.Player_Hit);
 					player.ApplyDamage(1.0f);
-					// The miss path also runs ReturnCamera, whose maxSpeed doubling is applied
-					// even though no halving happened on this path.
-					StartCoroutine(ReturnCamera(2f));
+					// The miss path also runs ReturnCamera, with no halving of maxSpeed to undo.
+					StartCoroutine(ReturnCamera(2f, false));
 				}
 			}
 			yield return null;
@@ -143,7 +142,7 @@ public class RampStageController : MonoBehaviour
 	/// WaitForSeconds uses scaled time, so at 0.5 time scale the first 2 second wait lasts about 4
 	/// real seconds.
 	/// </summary>
-	IEnumerator ReturnCamera(float waitTime)
+	IEnumerator ReturnCamera(float waitTime, bool speedHalved)
 	{
 		yield return new WaitForSeconds(waitTime);
 		DriveOrDie.playerCamera.offset = new Vector3(0.0f, 0.0f, 0.0f);
@@ -152,7 +151,7 @@ public class RampStageController : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 		Destroy(loadBearer);
 		var player = DriveOrDie.PlayerTransform.GetComponent<PlayerCarControllerC>();
-		player.maxSpeed *= 2f;
+		if (speedHalved) player.maxSpeed *= 2f;
 	}
 	
 

@@ -45,8 +45,8 @@ public class ScrollingTexture : MonoBehaviour {
 		
 		if(xWrap == WrapMode.Wave)
 		{
-			// Wave swings the offset between -1 and 1. timeSinceStart is shared, so with both axes
-			// on Wave it advances twice per frame.
+			// Wave swings the offset between -1 and 1. timeSinceStart is shared by both axes and
+			// advances once per frame.
 			timeSinceStart += Time.deltaTime;
 			leftPos = Mathf.Cos(timeSinceStart * speed.x);
 			rightPos = Mathf.Cos(timeSinceStart * speed.x) + TileCount;
@@ -90,7 +90,7 @@ public class ScrollingTexture : MonoBehaviour {
 		
 		if(yWrap == WrapMode.Wave)
 		{
-			timeSinceStart += Time.deltaTime;
+			if(xWrap != WrapMode.Wave) timeSinceStart += Time.deltaTime;
 			topPos = Mathf.Cos(timeSinceStart * speed.y);
 			bottomPos = Mathf.Cos(timeSinceStart * speed.y) + TileCount;
 		}

@@ -380,8 +380,9 @@ public class SlotMachineController : MonoBehaviour {
 		clockRunning = true;
 
 		TimeSpan timeToMidnight = GetTimeToMidnight();
+		DateTime midnight = DateTime.Now.Date.AddDays(1);
 
-		while (timeToMidnight.TotalSeconds > 0.0d)
+		while (DateTime.Now < midnight)
 		{
 			timeToMidnight = GetTimeToMidnight();
 			spinAgainText.Text = timeToMidnight.ToString();

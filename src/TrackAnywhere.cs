@@ -220,7 +220,7 @@ public sealed class TrackAnywhere : MonoBehaviour
                     (IDictionary)Json.Deserialize(rawJson);
 
 
-                if (adDictionary.Contains("uniqueID"))
+                if (adDictionary != null && adDictionary.Contains("uniqueID"))
                 {
                     // The cast assumes the JSON value is a string; a numeric value would throw.
                     string uID = (string)adDictionary["uniqueID"];

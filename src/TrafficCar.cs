@@ -78,6 +78,8 @@ public class TrafficCar : MonoBehaviour
 		
 		while(t < 1.0f)
 		{
+			// A car blown up during the change is no longer steered.
+			if(state == CarAction.dead) yield break;
 			//This part makes a loop and turns the car back the way it was initially.
 			transform.Rotate(0.0f, Mathf.Sin(t * 2.0f * 3.1415f) * direction * 30.0f * Time.deltaTime, 0.0f);
 			transform.position = new Vector3(startX + xMovement * t, transform.position.y, transform.position.z);

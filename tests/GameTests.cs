@@ -112,10 +112,13 @@ public class GameTests
 		float cruise = player.maxSpeed;
 		player.maxSpeed = player.currentSpeed = 0;
 		TrafficCar car = PlaceCar(new Vector3(3f, 0, 1f), 4);
+		car.ChangeLanes(4, car.transform.position.x);
 		string screen = TestHost.Play("tap KickButton\nwait 0.5");
 		Assert.Equal(CarAction.dead, car.state);
 		Assert.Equal(1, Controller.goldPickedUp);
 		Assert.Contains("text BonusPopup: +1", screen);
+		TestHost.Play("wait 1");
+		Assert.Equal(CarAction.dead, car.state);
 
 		player.maxSpeed = cruise;
 		SkipStage();
@@ -127,7 +130,15 @@ public class GameTests
 		Assert.True(enemy.health < enemyHealth);
 		Assert.Equal((float)enemy.health / enemyHealth, enemy.healthBar.Value, 3);
 		for (int i = 0; i < 60 && enemy.health > 0; i++) TestHost.Play(i % 2 == 0 ? "tap KickButton\nwait 0.4" : "tap PunchButton\nwait 0.4");
-		TestHost.Play("wait 3");
+		// Dead, its AI makes no more moves or attacks, and a further hit changes nothing.
+		System.Reflection.FieldInfo aiState = typeof(BikeAIRaycastAnimator).GetField("bikeState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		object state = aiState.GetValue(enemy);
+		enemyHealth = enemy.health;
+		enemy.SendMessage("ApplyDamage", 1);
+		TestHost.Play("wait 2");
+		Assert.Equal(state, aiState.GetValue(enemy));
+		Assert.Equal(enemyHealth, enemy.health);
+		TestHost.Play("wait 1");
 		Assert.False(enemy.gameObject.activeSelf);
 		Assert.Equal("Ramp(Clone)", Stage.name);
 	}
@@ -333,10 +344,17 @@ public class GameTests
 		float x = rightLane ? laneX : laneX > 0 ? laneX - 3f : laneX + 3f;
 		player.transform.position = new Vector3(x, player.transform.position.y, player.transform.position.z);
 		int health = player.Health;
+		float cruise = player.maxSpeed;
 		TestHost.Play("wait 2");
 		Assert.Equal(rightLane ? health : health - 1, player.Health);
 		Assert.Equal(rightLane ? 0.5f : 1f, Time.timeScale);
 		Assert.Equal(rightLane, player.transform.position.y > 1f);
+		// Either way the top speed comes back as it was, and a next ramp jumps again.
+		TestHost.Play("wait 4");
+		Assert.Equal(cruise, player.maxSpeed);
+		player.Jump();
+		TestHost.Play("wait 0.5");
+		Assert.True(player.transform.position.y > 1f);
 	}
 
 	[Theory]

@@ -141,6 +141,9 @@ public class MenuTests
 	public void Job6_AppKeyContentAsksTheWizardAndStaysLocked()
 	{
 		StringWriter log = CaptureLog();
+		// An answer that comes before the carousel holds a bike (a plug-in that answers at once) waits for the bike.
+		TestHost.Load(1);
+		Picker.AppKeyStatusChanged(false);
 		DataLibraryPreferences.SetString("LastAppKeySpinTime", "");
 		Open(99999, "tap CarSelectButton\nwait 0.5");
 		string shown = Tap(Row("CarScroller", 2));

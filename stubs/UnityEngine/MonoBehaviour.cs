@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's MonoBehaviour (UnityEngine): the base of scripts; the loop calls their Awake, OnEnable,
 // Start, Update, LateUpdate, OnGUI, OnDisable, OnDestroy (public or private). Coroutines (by IEnumerator, or by method
-// name with one argument), StopCoroutine(name), Invoke.
+// name with one argument), StopCoroutine(name), StopAllCoroutines, Invoke.
 using System.Collections;
 
 namespace UnityEngine
@@ -18,6 +18,11 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in EngineHost.routines) if (ReferenceEquals(c.owner, this) && c.methodName == methodName) c.done = true;
+		}
+
+		public void StopAllCoroutines()
+		{
+			foreach (Coroutine c in EngineHost.routines) if (ReferenceEquals(c.owner, this)) c.done = true;
 		}
 
 		public void Invoke(string methodName, float time) { EngineHost.AddInvoke(this, methodName, time); }
