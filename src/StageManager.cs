@@ -1,114 +1,41 @@
 using UnityEngine;
-using System.Collections;
-
-[System.Serializable]
-public class StageContainer
-{
-public StageManager stageManager;
-public int difficultyLevel = 1;
-public float lengthOfTime = 20.0f;
-}
 
 /// <summary>
-/// Runs the stages of a mission in order, each ending when its load-bearing object is destroyed,
-/// and fills a bar across all stage lengths.
+/// Holds the stage settings handed in by PassData; the defaults apply until it is called.
 /// </summary>
-public class MissionManager : MonoBehaviour
+public class StageManager : MonoBehaviour 
 {
-public int id;
-public SceneDefinition sceneDefinition;
-public StageContainer[] Stages;
-public bool largeMissionButton;
-public string instructions;
-
-int currentStage;
-GameObject currentLoadBearer;
-GameObject stageInstanceReference;
-UIProgressBar levelProgressBar;
-float totalLevelLength;
-float currentLevelProgress;
-DODGameController gameController;
-
-public void BeginMission ()
-{
-	gameController = GameObject.Find(". GameController").GetComponent<DODGameController>();
-	levelProgressBar = GameObject.Find("LevelProgress").GetComponent<UIProgressBar>();
-
-	// Total length sums every stage's time so the bar goes 0 to 1 over the whole mission; e.g.
-	// stages of 20 and 30 give 50.
-	totalLevelLength = currentLevelProgress = 0;
-	foreach (StageContainer container in Stages)
-		totalLevelLength += container.lengthOfTime;
-
-	currentStage = 0;
-	SpawnStage(currentStage);
-}
-
-public void StageEnded ()
-{
-	// Leftover warning pie charts from the ended stage are destroyed before the next stage spawns.
-	PieChartProgress[] ProgressBars = (PieChartProgress[])FindObjectsOfType(typeof (PieChartProgress));
-	foreach (PieChartProgress pBar in ProgressBars)
-		Destroy(pBar.gameObject);
+	public GameObject loadBearingObject;
 	
-	Destroy(stageInstanceReference);
-
-	// The last stage ending calls GameOver(true) rather than spawning another.
-	if (currentStage < Stages.Length-1)
+	private SceneDefinition sceneDefinition;
+	
+	//Pass some data for Stage Generation.
+	private int difficulty = 1;
+	private float timeLength = 5.0f;
+	
+	public void PassData(int diffic, float timeLen, SceneDefinition sceneDef)
 	{
-		currentStage++;
-		SpawnStage(currentStage);
+		difficulty = diffic;
+		timeLength = timeLen;
+		sceneDefinition = sceneDef;
 	}
 	
-	else
+	//Called from UI for display purposes
+	public float GetLengthOfTime()
 	{
-		gameController.GameOver(true);
-		Debug.Log("Mission Over");	
+		return timeLength;
 	}
-}
-
-void SpawnStage (int stageID)
-{
-	// Uses currentStage, not stageID; callers always pass currentStage.
-	stageInstanceReference = (GameObject)Instantiate(Stages[currentStage].stageManager.gameObject);
-
-	StageManager stageSetup = stageInstanceReference.GetComponent<StageManager>();
-	stageSetup.PassData(Stages[currentStage].difficultyLevel, Stages[currentStage].lengthOfTime, sceneDefinition);
 	
-	currentLoadBearer = stageSetup.loadBearingObject;
-	StartCoroutine(CheckLoadBearer());
+	public int GetDifficulty()
+	{
+		return difficulty;
+	}
 	
-	StartCoroutine(LevelProgressBar(Stages[currentStage].lengthOfTime));
-}
-
-IEnumerator CheckLoadBearer ()
-{
-	while (true)
+	/// <summary>
+	/// Throws if PassData has not supplied a scene definition yet.
+	/// </summary>
+	public Lane[] GetLanes()
 	{
-		yield return null;
-		// A destroyed load bearer compares as false in Unity, which is what signals the stage is
-		// over.
-		if (!currentLoadBearer)
-		{
-			StageEnded();
-			yield break;
-		}
+		return sceneDefinition.laneContainer.Lanes;
 	}
-}
-
-IEnumerator LevelProgressBar (float lengthOfTime)
-{
-	float t = 0;
-
-	// Progress is added per frame, so overshoot on the last frame can push the bar slightly past
-	// this stage's share.
-	while (t < lengthOfTime)
-	{
-		t += Time.deltaTime;
-		currentLevelProgress += Time.deltaTime;
-		levelProgressBar.Value = currentLevelProgress/totalLevelLength;
-		
-		yield return null;
-	}
-}
 }
