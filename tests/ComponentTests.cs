@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 25: the small scene components, one test per group where a fault would show, through the scenes the host
+/// The small scene components, one test per group where a fault would show, through the scenes the host
 /// builds (placement: see the scene builders). EZAnim has no caller in the game, so it is run on its own.
 /// </summary>
 public class ComponentTests

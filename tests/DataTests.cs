@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 24: an older library file is migrated step by step on Load; a missing step fails the load and keeps the
+/// Saved data: an older library file is migrated step by step on Load; a missing step fails the load and keeps the
 /// old file; a library not yet loaded refuses writes. Test data: a rider record in three versions.
 /// </summary>
 public class DataTests

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The mission jobs (13-19) played through the game scene the host builds, and the rules they rest on.
+/// The mission jobs played through the game scene the host builds, and the rules they rest on.
 /// Each test chooses the default bike and a mission by id, as the menu does, and sets what it reads.
 /// </summary>
 public class GameTests

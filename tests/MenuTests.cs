@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menu jobs (JOBS.md 2-12) played through the menu scene the host builds, and the rules they rest on.
+/// The menu jobs played through the menu scene the host builds, and the rules they rest on.
 /// Rows that scripts build share a name, so a test taps those by list place.
 /// </summary>
 public class MenuTests
@@ -45,7 +45,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job2_ScreensOpenAndBackWalksTheHistory()
+	public void ScreensOpenAndBackWalksTheHistory()
 	{
 		Open(0, "tap CarSelectButton\nwait 0.5\ntap EngineStoreButton\nwait 0.5");
 		Assert.Equal("EngineStore", Panels.currentMenu);
@@ -68,7 +68,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job3_GoldIsGroupedWithItsIconAtTheText()
+	public void GoldIsGroupedWithItsIconAtTheText()
 	{
 		Assert.Contains("text PlayerGold: 1,050", Open(1050, ""));
 		// A purchase shortens the text; the icon moves to its new left edge.
@@ -79,7 +79,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job4_CarouselShowsTheChosenBikesProgressAndALockedOnesPrice()
+	public void CarouselShowsTheChosenBikesProgressAndALockedOnesPrice()
 	{
 		DriveOrDie.SetCarUnlocked(2, false);
 		Open(100, "");
@@ -111,7 +111,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job5_UnlockingABikeTakesGoldForGood()
+	public void UnlockingABikeTakesGoldForGood()
 	{
 		DriveOrDie.SetCarUnlocked(2, false);
 		Open(2000, "tap CarSelectButton\nwait 0.5");
@@ -138,7 +138,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job6_AppKeyContentAsksTheWizardAndStaysLocked()
+	public void AppKeyContentAsksTheWizardAndStaysLocked()
 	{
 		StringWriter log = CaptureLog();
 		// An answer that comes before the carousel holds a bike (a plug-in that answers at once) waits for the bike.
@@ -165,7 +165,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job7_MissionRowsFollowTheBikesProgressAndLoadTheGame()
+	public void MissionRowsFollowTheBikesProgressAndLoadTheGame()
 	{
 		Open(0, "");
 		DriveOrDie.bikeInfoStore["1"].maxMissionBeaten = 1;
@@ -214,7 +214,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job8_ItemStoreSellsWhatTheGoldCovers()
+	public void ItemStoreSellsWhatTheGoldCovers()
 	{
 		DriveOrDie.itemInventory["ExtraHeart"] = 0;
 		DriveOrDie.itemInventory["GoldMagnet"] = 0;
@@ -235,7 +235,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job9_APowerupTakenAtLoadingIsSpentOnceAndApplied()
+	public void APowerupTakenAtLoadingIsSpentOnceAndApplied()
 	{
 		DriveOrDie.itemInventory["ExtraHeart"] = 2;
 		DriveOrDie.powerups.Clear();
@@ -266,7 +266,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job10_UpgradesArePaidSavedPerBikeAndChangeStrength()
+	public void UpgradesArePaidSavedPerBikeAndChangeStrength()
 	{
 		UpgradeItemController[] rows = OpenEngineStore(1000);
 		Assert.True(rows[0].IsSelected);
@@ -333,7 +333,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job11_OneSpinADayPaysTheReelTimesTheDayMultiplier()
+	public void OneSpinADayPaysTheReelTimesTheDayMultiplier()
 	{
 		SlotMachineController machine = OpenSlotMachine("", 1);
 		Assert.Equal(10, machine.goldScroller.Count);
@@ -371,7 +371,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Job12_GoldPacksShowAmountAndPriceSizedToFit()
+	public void GoldPacksShowAmountAndPriceSizedToFit()
 	{
 		string shown = Open(0, "tap BuyGoldButton\nwait 0.5");
 		Assert.Contains("text GoldPack1Amount: 1,000", shown);

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The online jobs (JOBS.md 20-23 and the tracking part of 1) against the studio API stand-in, and their error
+/// Sharing, ads, analytics and leaderboards (and the start-app event) against the studio API stand-in, and their error
 /// paths with the server stopped or short of data. Tests that stop or change the server restore it in a finally.
 /// </summary>
 public class OnlineTests
@@ -66,7 +66,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void Job1_TheStartAppEventReachesTheServerWithTheIdItHandedOut()
+	public void TheStartAppEventReachesTheServerWithTheIdItHandedOut()
 	{
 		PlayerPrefs.DeleteKey("TrackAnywhere_UniqueID");
 		GameAnywhereVersion.appID = 0;
@@ -90,7 +90,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void Job20_SharePostsThroughThePlugInsAndTheTweetPopupEditsTheText()
+	public void SharePostsThroughThePlugInsAndTheTweetPopupEditsTheText()
 	{
 		DriveOrDie.playerCarResourceName = DriveOrDie.playerBikeKey = null;
 		Menu("tap CarSelectButton\nwait 0.5\ntap SelectCarButton\nwait 0.5\ntap MissionButton\nwait 3");
@@ -121,7 +121,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void Job21_TheServersAdsShowAreCachedOnDiskAndTheAnnouncementOpensItsLink()
+	public void TheServersAdsShowAreCachedOnDiskAndTheAnnouncementOpensItsLink()
 	{
 		ForgetAds();
 		string screen = Menu("");
@@ -195,7 +195,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void Job22_EventsGoWithTheIdAFailedOneIsWrittenToDiskAndResentAfterTheNextSuccess()
+	public void EventsGoWithTheIdAFailedOneIsWrittenToDiskAndResentAfterTheNextSuccess()
 	{
 		string file = Path.Combine(TestHost.DataFolder, "TA_UnsubmittedEvents.txt");
 		File.Delete(file);
@@ -242,7 +242,7 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void Job23_TheWindowListsTheBoardsAndRowsAndSetsAName()
+	public void TheWindowListsTheBoardsAndRowsAndSetsAName()
 	{
 		string screen = Menu("tap HighScoresButton\nwait 0.5");
 		Assert.Contains("gui: " + TBUtilities.productName, screen);
@@ -262,26 +262,30 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void Job23_TheLeaderboardScreenShowsTheRowsAndRenamesFromTheOwnRow()
+	public void TheLeaderboardScreenShowsTheRowsAndRenamesFromTheOwnRow()
 	{
 		OwnDeviceWithAScore(500);
-		string screen = Menu("tap LeaderboardButton\nwait 0.5");
-		Assert.Contains("text ScoreName: 4. Dash", screen);
-		Assert.DoesNotContain("text ScoreName: 3. Chopper", screen);
-		Assert.Contains("text ScoreValue: 500", screen);
-		Assert.Contains("EditNameButton", screen);
+		try
+		{
+			string screen = Menu("tap LeaderboardButton\nwait 0.5");
+			Assert.Contains("text ScoreName: 4. Dash", screen);
+			Assert.DoesNotContain("text ScoreName: 3. Chopper", screen);
+			Assert.Contains("text ScoreValue: 500", screen);
+			Assert.Contains("EditNameButton", screen);
 
-		screen = TestHost.Play("tap EditNameButton\nwait 0.5");
-		Assert.Contains("text NameChangeMessage: Change Name To:", screen);
-		screen = TestHost.Play("type NameChangeText Racer\nwait 0.5");
-		Assert.Equal("Racer", GameAnywhere.PlayerName);
-		Assert.Contains("text ScoreName: 12. Racer", screen);
-		Assert.DoesNotContain("NameChangeMessage", screen);
+			screen = TestHost.Play("tap EditNameButton\nwait 0.5");
+			Assert.Contains("text NameChangeMessage: Change Name To:", screen);
+			screen = TestHost.Play("type NameChangeText Racer\nwait 0.5");
+			Assert.Equal("Racer", GameAnywhere.PlayerName);
+			Assert.Contains("text ScoreName: 12. Racer", screen);
+			Assert.DoesNotContain("NameChangeMessage", screen);
 
-		screen = TestHost.Play("tap TopTenButton\nwait 0.5");
-		Assert.Contains("text ScoreName: 10. Jinx", screen);
-		Assert.DoesNotContain("Racer", screen);
-		Assert.DoesNotContain("ScoreName", TestHost.Play("tap LeaderboardBackButton\nwait 0.1"));
+			screen = TestHost.Play("tap TopTenButton\nwait 0.5");
+			Assert.Contains("text ScoreName: 10. Jinx", screen);
+			Assert.DoesNotContain("Racer", screen);
+			Assert.DoesNotContain("ScoreName", TestHost.Play("tap LeaderboardBackButton\nwait 0.1"));
+		}
+		finally { StudioServer.Reset(); }
 	}
 
 	[Fact]
@@ -304,17 +308,21 @@ public class OnlineTests
 	public void ANameTheServerRefusesLeavesTheNameAndOkClosesThePopup()
 	{
 		OwnDeviceWithAScore(500);
-		Menu("tap LeaderboardButton\nwait 0.5\ntap EditNameButton\nwait 0.5");
-		string name = GameAnywhere.PlayerName;
-		int asked = RequestsFor("GA_SetAnonymousName.php");
-		string screen = TestHost.Play("type NameChangeText Ace\nwait 0.5");
-		Assert.Contains("text NameChangeMessage: Could not contact server, check internet connection.", screen);
-		Assert.Equal(name, GameAnywhere.PlayerName);
-		Assert.Equal(1, Popup1ButtonController.openPopupCount);
+		try
+		{
+			Menu("tap LeaderboardButton\nwait 0.5\ntap EditNameButton\nwait 0.5");
+			string name = GameAnywhere.PlayerName;
+			int asked = RequestsFor("GA_SetAnonymousName.php");
+			string screen = TestHost.Play("type NameChangeText Ace\nwait 0.5");
+			Assert.Contains("text NameChangeMessage: Could not contact server, check internet connection.", screen);
+			Assert.Equal(name, GameAnywhere.PlayerName);
+			Assert.Equal(1, Popup1ButtonController.openPopupCount);
 
-		screen = TestHost.Play("tap NameChangeOkButton\nwait 0.5");
-		Assert.DoesNotContain("NameChangeMessage", screen);
-		Assert.Equal(0, Popup1ButtonController.openPopupCount);
-		Assert.Equal(asked + 1, RequestsFor("GA_SetAnonymousName.php"));
+			screen = TestHost.Play("tap NameChangeOkButton\nwait 0.5");
+			Assert.DoesNotContain("NameChangeMessage", screen);
+			Assert.Equal(0, Popup1ButtonController.openPopupCount);
+			Assert.Equal(asked + 1, RequestsFor("GA_SetAnonymousName.php"));
+		}
+		finally { StudioServer.Reset(); }
 	}
 }
