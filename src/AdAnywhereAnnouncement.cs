@@ -25,8 +25,7 @@ public class AdAnywhereAnnouncement : MonoBehaviour
         if (PlayerPrefs.HasKey ("lastAnnouncement")) {
             long tempticks = System.Convert.ToInt64 (PlayerPrefs.GetString ("lastAnnouncement"));
             System.DateTime dtLastPlayed = System.DateTime.FromBinary (tempticks);
-            System.DateTime dt2 = dtLastPlayed.Date;
-            if (dt2.Equals(System.DateTime.Now.Date)) {
+            if (dtLastPlayed.Date.Equals(System.DateTime.Now.Date)) {
                 if(debugging)
                     Debug.Log ("Less than a day has passed since last announcement, skipping announcement display");
                 return;

@@ -22,7 +22,7 @@ public class AdAnywhereManager : MonoBehaviour
     private void Start()
     {
         //Initialize Cache
-        cache = gameObject.AddComponent<AdAnywhereAdCache>() as AdAnywhereAdCache;
+        cache = gameObject.AddComponent<AdAnywhereAdCache>();
         cache.debugging = debugging;
 
         if (debugging)

@@ -298,7 +298,7 @@ public class CarPickerController : MonoBehaviour
 			HideLockPanel();
 			// Id is padded to two digits in the event, e.g. id 3 gives "PurchaseBike:03-" and the
 			// name.
-			GA.API.Design.NewEvent("PurchaseBike:" + ((int)selectedCarStats.id).ToString("00") + "-" + selectedCarStats.Name);
+			GA.API.Design.NewEvent("PurchaseBike:" + selectedCarStats.id.ToString("00") + "-" + selectedCarStats.Name);
 		}
 	}
 	

@@ -34,7 +34,7 @@ public class CarStatChevronController : MonoBehaviour
 			
 			if (state != null)
 			{
-				state.speed = -1f * (float)unitIncrement;
+				state.speed = -1f * unitIncrement;
 				state.time = (unitIncrement > 0) ? state.length : 0;
 				anim.Play(dismissAnimationName);			
 			}			

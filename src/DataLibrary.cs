@@ -195,7 +195,7 @@ public class DataLibrary<T> : DataLibraryBase, IDictionary<string, T>
 	
 	IEnumerator<KeyValuePair<string, T>> IEnumerable<KeyValuePair<string,T>>.GetEnumerator()
 	{
-		return (IEnumerator<KeyValuePair<string, T>>)data.GetEnumerator();
+		return data.GetEnumerator();
 	}
 	
 	public IEnumerator GetEnumerator()

@@ -23,7 +23,7 @@ public class HeartBarController : MonoBehaviour
 			heartsShowing.Add(true);
 		}
 		
-		player.HealthChangedEvent += new System.Action<int>(PlayerHealthChanged);
+		player.HealthChangedEvent += PlayerHealthChanged;
 	}
 	
 	public void RefreshActiveHearts()

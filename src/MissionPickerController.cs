@@ -32,9 +32,9 @@ public class MissionPickerController : MonoBehaviour {
 			GameObject newMission;
 			
 			if (currentMissionDef.largeMissionButton) {
-				newMission = (GameObject) scroller.CreateItem(largeMissionItemPrefab).gameObject;
+				newMission = scroller.CreateItem(largeMissionItemPrefab).gameObject;
 			} else {
-				newMission = (GameObject) scroller.CreateItem(missionItemPrefab).gameObject;
+				newMission = scroller.CreateItem(missionItemPrefab).gameObject;
 			}
 
 			// Both prefabs must carry a MissionItemController, since the same component is read
@@ -59,7 +59,7 @@ public class MissionPickerController : MonoBehaviour {
 	{
 		for (int i = 0; i < scroller.Count; i++)
 		{
-			GameObject missionItemContainer = (GameObject) scroller.GetItem(i).gameObject;
+			GameObject missionItemContainer = scroller.GetItem(i).gameObject;
 			MissionItemController mic = missionItemContainer.GetComponent<MissionItemController>();
 
 			mic.CheckLocks();

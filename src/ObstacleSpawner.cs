@@ -189,10 +189,8 @@ public class ObstacleSpawner : MonoBehaviour {
 			
 			obstacle.prefabPool = newPrefabPool.GetComponent<EditedObjectPool>();
 			 
-			for (int i = 0; i < obstacle.prefabPool.instances.Count; ) {
+			for (int i = 0; i < obstacle.prefabPool.instances.Count; i++) {
 	            obstacle.prefabPool.instances[i].SetActive(false);
-
-	            ++i;
 			}
 				
 			LoadingManager.ObjectLoaded(1);

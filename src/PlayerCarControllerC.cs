@@ -454,10 +454,10 @@ public class PlayerCarControllerC : MonoBehaviour {
 				// ApplyDamage removes one point whatever this is; the amount only sizes the camera
 				// shake. At speed 60 and 0.02 s per frame it is 0.9, giving a shake of 0.15,
 				// capped at 4.
-				float damageAmount = Time.deltaTime*(((float)currentSpeed/3.0f) + 25.0f); 
+				float damageAmount = Time.deltaTime*((currentSpeed/3.0f) + 25.0f); 
 				QF_GlobalSound.Play(SoundLibrary.Effect_CarCollide,QF_GlobalSound.PlayMode.DontPlay);
 				
-				float ShakeWeight = (float)damageAmount/6.0f;
+				float ShakeWeight = damageAmount/6.0f;
 				if (ShakeWeight > 4)
 				{
 					ShakeWeight = 4;

@@ -379,12 +379,11 @@ public class SlotMachineController : MonoBehaviour {
 	IEnumerator Clock() {
 		clockRunning = true;
 
-		TimeSpan timeToMidnight = GetTimeToMidnight();
 		DateTime midnight = DateTime.Now.Date.AddDays(1);
 
 		while (DateTime.Now < midnight)
 		{
-			timeToMidnight = GetTimeToMidnight();
+			TimeSpan timeToMidnight = GetTimeToMidnight();
 			spinAgainText.Text = timeToMidnight.ToString();
 
 			yield return new WaitForSeconds(1.0f);
