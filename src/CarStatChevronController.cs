@@ -23,11 +23,11 @@ public class CarStatChevronController : MonoBehaviour
 		int unitIncrement = (difference > 0) ? 1 : -1;
 		// Offsets the loop so growing runs over chevrons value+1..newValue and shrinking over
 		// newValue+1..value, in one-based terms.
-		int garbage = (unitIncrement == 1) ? 1 : 0;
+		int indexOffset = (unitIncrement == 1) ? 1 : 0;
 		
 		// From 2 to 4 this plays chevrons 3 and 4 in reverse to show them; from 4 to 2 it
 		// dismisses 4 then 3. Equal values touch none.
-		for (int i = value + garbage; i != newValue + garbage; i += unitIncrement)
+		for (int i = value + indexOffset; i != newValue + indexOffset; i += unitIncrement)
 		{			
 			Animation anim = chevrons[i - 1].animation;
 			AnimationState state = anim[dismissAnimationName];

@@ -46,9 +46,9 @@ public class MissionSetup : MonoBehaviour
 		// Depends on Setup having run first to assign missionDefinition.
 		string skyboxName = missionDefinition.sceneDefinition.skyboxName;
 		
-		GameObject myChunk = Instantiate(Resources.Load("Skyboxes/" + skyboxName)) as GameObject;
+		GameObject skybox = Instantiate(Resources.Load("Skyboxes/" + skyboxName)) as GameObject;
 		// Parenting the skybox to the camera keeps it moving with the view.
-		myChunk.transform.parent = mainCameraTransform;
-		myChunk.BroadcastMessage("StartPlaying", null, SendMessageOptions.DontRequireReceiver);
+		skybox.transform.parent = mainCameraTransform;
+		skybox.BroadcastMessage("StartPlaying", null, SendMessageOptions.DontRequireReceiver);
 	}
 }

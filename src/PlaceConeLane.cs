@@ -7,13 +7,13 @@ public class PlaceConeLane : MonoBehaviour {
 	private void OnEnable() {
 		// Cone gap narrows over time, e.g. half-width 5 at start, 3 after 30 seconds, 0 from 75
 		// seconds on.
-		float zDiff = 5 - Time.timeSinceLevelLoad / 15;
+		float halfWidth = 5 - Time.timeSinceLevelLoad / 15;
 		
-		if (zDiff < 0) {
-			zDiff = 0;
+		if (halfWidth < 0) {
+			halfWidth = 0;
 		}
 		
-		leftSide.localPosition = new Vector3(-zDiff, 0, 0);
-		rightSide.localPosition = new Vector3(zDiff, 0, 0);
+		leftSide.localPosition = new Vector3(-halfWidth, 0, 0);
+		rightSide.localPosition = new Vector3(halfWidth, 0, 0);
 	}
 }

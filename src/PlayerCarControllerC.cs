@@ -140,13 +140,13 @@ public class PlayerCarControllerC : MonoBehaviour {
 	{
 		// Example: TopSpeed 4, Acceleration 3, Handling 2 and engine strength 2 give maxSpeed
 		// 72.2, forwardAcceleration 27 and handling 42.
-		int drillStickLevel = DriveOrDie.CurrentEngineStrength;
+		int engineStrength = DriveOrDie.CurrentEngineStrength;
 			
-		maxSpeed = (50.0f) + ( (5.05f * stats.TopSpeed) + drillStickLevel );
+		maxSpeed = (50.0f) + ( (5.05f * stats.TopSpeed) + engineStrength );
 		
-		forwardAcceleration = 10.0f + ( 5.0f * (float)stats.Acceleration) + drillStickLevel;
+		forwardAcceleration = 10.0f + ( 5.0f * (float)stats.Acceleration) + engineStrength;
 		
-		handling = 28 + (6 * stats.Handling) + drillStickLevel;
+		handling = 28 + (6 * stats.Handling) + engineStrength;
 		// Health always restarts at 3 here, overriding any maxHealth set in the inspector.
 		Health = maxHealth = 3;
 		

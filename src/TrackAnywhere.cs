@@ -216,14 +216,14 @@ public sealed class TrackAnywhere : MonoBehaviour
             {
                 string rawJson = www.text;
 
-                IDictionary adDictionary =
+                IDictionary responseDictionary =
                     (IDictionary)Json.Deserialize(rawJson);
 
 
-                if (adDictionary != null && adDictionary.Contains("uniqueID"))
+                if (responseDictionary != null && responseDictionary.Contains("uniqueID"))
                 {
                     // The cast assumes the JSON value is a string; a numeric value would throw.
-                    string uID = (string)adDictionary["uniqueID"];
+                    string uID = (string)responseDictionary["uniqueID"];
 
                     int uniqueID;
                     Int32.TryParse(uID, out uniqueID);
