@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Has no members.
-/// </summary>
 public class AttackSphereCollision : MonoBehaviour
 {
 }

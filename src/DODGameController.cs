@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// LoadGame runs from Start. BeginGame runs setup, boosts and the intro once per scene load,
+/// LoadGame runs from Start. BeginGame runs setup, powerups and the intro once per scene load,
 /// because the intro camera is destroyed afterwards.
 /// </summary>
 public class DODGameController : MonoBehaviour {
@@ -189,7 +189,7 @@ public class DODGameController : MonoBehaviour {
 			EnactPowerup(DriveOrDie.powerups[i]);
 		}
 		
-		// Refreshed after the boosts so an extra heart appears.
+		// Refreshed after the powerups so an extra heart appears.
 		healthBar.RefreshActiveHearts();
 		//prevent future powerups from being spent
 		DriveOrDie.powerups.Clear();
@@ -245,8 +245,8 @@ public class DODGameController : MonoBehaviour {
 	}
 	
 	public void PlayAgain() {
-		// DriveOrDie statics survive the reload, and the boosts list was already emptied, so a
-		// replay gets no boosts.
+		// DriveOrDie statics survive the reload, and the powerups list was already emptied, so a
+		// replay gets no powerups.
 		Application.LoadLevelAsync("RideOrDie_Game");
 	}
 	

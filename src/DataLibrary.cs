@@ -63,8 +63,6 @@ public class DataLibrary<T> : DataLibraryBase, IDictionary<string, T>
 	
 	protected string Filename
 	{
-		// This returns the filename WITHOUT the extensions,
-		// it is used for GUID purposes
 		get { return GetFilename(libraryName); }
 	}
 	
@@ -280,7 +278,6 @@ public class DataLibrary<T> : DataLibraryBase, IDictionary<string, T>
 		
 		String rawJSON = TBUtilities.ReadDataFromFile(Filename);
 		
-		// An empty file counts as a valid but empty library.
 		if( rawJSON.Equals( string.Empty ) )
 		{
 			isInitialized = true; // This is valid data, but is blank!

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 // This class is used to define migration behavior between versions of the data library.
 // Subclass this for every step of a multi-step migration, then pass in new migration
 // when creating a DataLibrary, or call AddMigration() on an existin DataLibrary.
-// The migration will be run once data is loaded if the migration's ToVersion() value
-// matches the DataLibrary's targetVersion value.
+// The migration will be run once data is loaded if the migration's MigrationFromVersion()
+// value is one below the DataLibrary's version.
 public abstract class DataLibraryMigration
 {
 	public class MigrationException : Exception {
@@ -38,7 +38,7 @@ public abstract class DataLibraryMigration<OldClass, NewClass> : DataLibraryMigr
 		// Load the current data
 		DataLibrary<OldClass> oldLib = new DataLibrary<OldClass>( libraryName, MigrationFromVersion(), false );
 		// Set before Load so an older file can be migrated up to MigrationFromVersion first.
-		oldLib.migrations = migrations; // Make sure the new library can migrate!
+		oldLib.migrations = migrations;
 		if( !oldLib.Load() ) return false; // A failed earlier step must not be written over as an empty library.
 		Debug.Log("Migrating " + oldLib.data.Count + " objects...");
 		

@@ -167,7 +167,7 @@ public class FallDownTrafficController : MonoBehaviour
 					spawnRuleIndex = 0;
 			}
 			
-			// For spawning based off random unless random remover
+			// For spawning based off random
 			else
 			{				
 				bool fillCars = Random.Range(0f, 1f) < spawnChanceToDouble; // Should we turn this into a full-lane situation?
@@ -335,14 +335,12 @@ public class FallDownTrafficController : MonoBehaviour
 		int currentLaneIndex = car.lane;
 		int newLaneIndex;
 		
-		// Values 1 to 5 move one lane down, 6 to 10 one lane up, each 50 percent.
 		if (randomLaneChange < 6) // 5 = 50%
 			newLaneIndex = currentLaneIndex-1;
 		else
 			newLaneIndex = currentLaneIndex+1;
 		
 		if (newLaneIndex > -1 && newLaneIndex < Lanes.Length) { // If the lane isn't outside of the array range
-			// Cars only switch into a lane heading the same way.
 			if (Lanes[newLaneIndex].direction == Lanes[car.lane].direction) //check direction, then continue
 				car.ChangeLanes(newLaneIndex, Lanes[newLaneIndex].transform.position.x);
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Older mission row whose SetMission and HideMedals have empty bodies.
+/// Older mission row.
 /// </summary>
 public class MissionItemController_Old : MonoBehaviour {
 	public MissionManager mission;

@@ -2,8 +2,8 @@ using UnityEngine;
 
 
 /// <summary>
-/// Records the world rotation at Start. Restore snaps back to it, giving identity if called before
-/// Start.
+/// Records the world rotation at Start. Restore snaps back to it, giving an unset (all-zero) rotation
+/// if called before Start.
 /// </summary>
 public class RestoreRotation : MonoBehaviour 
 {

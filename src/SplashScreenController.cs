@@ -7,9 +7,6 @@ public class SplashScreenController : MonoBehaviour {
 		StartCoroutine(WaitAndLoad());
 	}
 	
-	/// <summary>
-	/// Waits one frame so GA, driven by coroutines, is set up before the level loads.
-	/// </summary>
 	IEnumerator WaitAndLoad() {
 		// Await a frame, so GA, which uses coroutines instead of monobehavior since we might start the game by non monobehavior methods
 		// will be initialized

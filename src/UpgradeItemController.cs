@@ -172,7 +172,7 @@ public class UpgradeItemController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only sets the label text. The click handling reads buttonMode, so every label must go with
+	/// Sets buttonMode and the label text. The click handling reads buttonMode, so every label must go with
 	/// the mode set here.
 	/// </summary>
 	protected void SetButtonMode( ButtonModeEnum newMode )

@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Empty MonoBehaviour; attaching it adds no startup or per-frame work.
-/// </summary>
 public class WeaponBase : MonoBehaviour {
 	
 	// Use this for initialization
